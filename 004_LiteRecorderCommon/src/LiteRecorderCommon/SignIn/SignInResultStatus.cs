@@ -1,0 +1,12 @@
+namespace LiteRecorderCommon.SignIn
+{
+    /// <summary>
+    /// Overall result of StartSignInAsync.
+    /// </summary>
+    public enum SignInResultStatus
+    {
+        Success,
+        Error,
+        Cancelled,
+    }
+}

@@ -1,0 +1,11 @@
+namespace LiteRecorderCommon.Upload
+{
+    /// <summary>
+    /// Result of validating upload parameters; None means they were accepted.
+    /// </summary>
+    public enum SetUploadParamsError
+    {
+        None,
+        InvalidParam,
+    }
+}

@@ -1,0 +1,10 @@
+namespace SnagitLite.Startup
+{
+    /// <summary>
+    /// Runs the startup sequence.
+    /// </summary>
+    public interface IAppStartup
+    {
+        void Run();
+    }
+}
