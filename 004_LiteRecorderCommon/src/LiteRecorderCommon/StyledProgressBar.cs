@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using SnagitLite;
 using System.Collections.ObjectModel;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.ComponentModel;
 using System.Windows.Input;
 using WPFCommonViewModel.Command;

@@ -207,7 +207,7 @@ namespace SnagitLite
                 title: Resources.DeleteCaptureTitle,
                 message: Resources.DeleteCaptureMessage,
                 buttons: MessageBoxButton.YesNo,
-                buttonTextOverrides: new Dictionary<MessageBoxResult, string>
+                buttonCaptionsOverride: new Dictionary<MessageBoxResult, string>
                 {
                     {MessageBoxResult.Yes, Resources.RecoverDelete },
                     {MessageBoxResult.No, Resources.Cancel }
@@ -409,7 +409,7 @@ namespace SnagitLite
                     title: Resources.SignOut,
                     message: string.Format(Resources.SignOutMessage, _signInManager.UserName),
                     buttons: MessageBoxButton.OKCancel,
-                    buttonTextOverrides:
+                    buttonCaptionsOverride:
                         new Dictionary<MessageBoxResult, string>
                         {
                         { MessageBoxResult.OK, Resources.SignOut }
@@ -514,11 +514,11 @@ namespace SnagitLite
                 title: Resources.DeleteAllTitle,
                 message: string.Format(captures.Count > 1 ? Resources.DeleteAllMessage : Resources.DeleteAllMessageSingular, captures.Count),
                 buttons: MessageBoxButton.OKCancel,
-                buttonTextOverrides: new Dictionary<MessageBoxResult, string>
+                buttonCaptionsOverride: new Dictionary<MessageBoxResult, string>
                 {
                     {MessageBoxResult.OK, Resources.DeleteCaptures }
                 },
-                useDefaultResult: true); // OK is a destructive action so don't default to it
+                reverseDefault: true); // OK is a destructive action so don't default to it
 
             if (result == MessageBoxResult.OK)
             {

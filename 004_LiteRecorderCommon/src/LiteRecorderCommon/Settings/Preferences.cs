@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using SnagitLite;
 using SnagitLite.Installer;
 using SnagitLite.Settings;

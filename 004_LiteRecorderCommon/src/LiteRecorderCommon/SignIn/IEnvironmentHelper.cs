@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Identity.Product.Services.AccountController;
+using static Identity.Product.Services.AccountController;
 
 namespace LiteRecorderCommon.SignIn
 {

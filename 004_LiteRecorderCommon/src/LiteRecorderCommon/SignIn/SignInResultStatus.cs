@@ -5,7 +5,7 @@ namespace LiteRecorderCommon.SignIn
     /// </summary>
     public enum SignInResultStatus
     {
-        Success,
+        Succeeded,
         Error,
         Cancelled,
     }

@@ -22,5 +22,5 @@ namespace LiteRecorderCommon.Upload
     /// <summary>
     /// Chooses which button set ShowDialog offers; the bool result follows that choice.
     /// </summary>
-    public enum UploadCompleteButtons { Continue, ReturnOrDiscard }
+    public enum UploadCompleteButtons { Continue, ReturnOrDiscard, OK }
 }

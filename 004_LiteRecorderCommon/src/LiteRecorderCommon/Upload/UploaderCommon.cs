@@ -37,13 +37,22 @@ namespace LiteRecorderCommon.Upload
             } 
         }
         protected CancellationTokenSource _cancelUpload;
-        public Task CancelAsync()
+        /// <param name="discardMedia">true also forgets the media given to StartFileUpload</param>
+        public Task CancelAsync(bool discardMedia)
         {
             // Before an upload creates the token source this does nothing; cancellation is
             // cooperative and depends on the plugin observing the token.
             _cancelUpload?.Cancel();
+            if (discardMedia)
+            {
+                _media = null;
+            }
             return Task.CompletedTask;
         }
+        /// <summary>
+        /// Cancels the running CompleteUploadAsync; its media is kept for a retry.
+        /// </summary>
+        public Task CancelCompleteAsync() => CancelAsync(false);
         public bool SupportsImages => true;
         /// <summary>
         /// Only stores the media; the actual work happens in CompleteUploadAsync, which fails

@@ -338,7 +338,7 @@ namespace LiteRecorderCommon.VideoRecorder
         {
             try
             {
-                var image = _desktopCapturer.Capture(bitmap: _screenBitmap.GetCurrentBitmap(), region: settings.RecordingArea);
+                var image = _desktopCapturer.Capture(screenBitmap: _screenBitmap.GetCurrentBitmap(), selectionPixels: settings.RecordingArea);
                 var capture = _captureArchive.MoveImageToArchive(image);
                 _telemetry.TrackEvent(TelemetryEvent.ImageCaptured);
                 var result = await _previewImage.ShowImagePreviewAsync(capture);
@@ -357,7 +357,7 @@ namespace LiteRecorderCommon.VideoRecorder
             }
             catch (ArgumentException)
             {
-                _messageBox.ShowModal(owner: null, title: Resources.BoundsErrorTitle, body: Resources.BoundsErrorMessage);
+                _messageBox.ShowModal(owner: null, title: Resources.BoundsErrorTitle, message: Resources.BoundsErrorMessage);
                 return StepResult.Cancel;
             }
         }

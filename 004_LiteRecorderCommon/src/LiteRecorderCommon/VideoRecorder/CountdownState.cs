@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using LiteRecorderCommon.Utilities;
 using LiteRecorderCommon.Webcam;
 using LiteRecorderInterfaces;
-using Microsoft.Practices.Unity;
+using Unity;
 using RecorderUI;
 using VideoPlayerControls;
 using WPFCommonControls.ViewModels;

@@ -76,7 +76,7 @@ namespace LiteRecorderCommon.VideoRecorder
 
             // A finished upload that needs no re-preview removes the local file; a cancel or a
             // reshow request falls through to show the preview again.
-            if (uploadResult.Status != UploadStatus.Cancel && !uploadResult.ReshowPreview)
+            if (uploadResult.Status != UploadStatus.Canceled && !uploadResult.ReshowPreview)
             {
                 try
                 {

@@ -229,7 +229,7 @@ namespace LiteRecorderCommon.VideoRecorder
 				_telemetry.TrackEvent(TelemetryEvent.UploadCanceled);
 			}
 
-			_source.SetResult(new UploadResultInfo {Status = _uploadError ? UploadStatus.Error : UploadStatus.Canceled});
+			_source.SetResult(new UploadResultInfo {Status = _uploadError ? UploadStatus.Failed : UploadStatus.Canceled});
 			await _uploader.CancelCompleteAsync();
 		}
 

@@ -49,7 +49,7 @@ namespace LiteRecorderCommon.VideoRecorder
                 return PreviewResult.DeferUpload;
             }
 
-            if (uploadResult.Status == UploadStatus.Cancel)
+            if (uploadResult.Status == UploadStatus.Canceled)
             {
                // A cancelled upload reopens the preview without the original notification options.
                return await ShowVideoPreviewAsync(video, RecordingPreviewOptions.Empty);

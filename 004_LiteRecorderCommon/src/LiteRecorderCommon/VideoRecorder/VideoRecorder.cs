@@ -139,7 +139,7 @@ namespace LiteRecorderCommon.VideoRecorder
     /// Receives native callbacks and re-raises them on the UI thread, so WPF subscribers can touch
     /// controls directly.
     /// </summary>
-    internal class RecorderInteropEvents : IVideoRecorderCallbackEvents
+    internal class RecorderInteropEvents : IVideoRecorderCallbackEvents, IVideoRecorderCallback
     {
         private readonly ILogger _log;
         public event EventHandler RecorderCanceled;

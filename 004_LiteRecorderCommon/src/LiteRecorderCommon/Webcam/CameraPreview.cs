@@ -63,7 +63,7 @@ namespace LiteRecorderCommon.Webcam
                 _window.Show();
                 return true;
             }
-            else if (settings.FullScreenWebcam && _recorderInterop.State != RecordingState.Idle )
+            else if (settings.FullScreenWebcam && _recorderInterop.State != RecorderState.Idle )
             {
                 _window = _window ?? CreateWindow();
                 _window.InitializeHandle(captureRect.Size);
@@ -119,7 +119,7 @@ namespace LiteRecorderCommon.Webcam
             else if(_camSource==CamSource.Recording)
             {
                 // The recorder is told to hide the webcam only while it is still recording.
-                if(_recorderInterop.State!=RecordingState.Idle)
+                if(_recorderInterop.State!=RecorderState.Idle)
                 {
                     _recorderInterop.ShowWebcam(false, _window?.Handle ?? IntPtr.Zero);
                 }

@@ -1,12 +1,16 @@
+using System;
+using System.ComponentModel;
+using System.Windows;
+
 namespace SnagitLite.PreviewRecording
 {
-    using System;
-
     /// <summary>
     /// Represents the recording window
     /// </summary>
     public interface IPreviewCaptureWindow
     {
+        Window GetWindow();
+        void BringToFront();
 
         /// <summary>
         /// Shows the window.
@@ -19,23 +23,24 @@ namespace SnagitLite.PreviewRecording
         void Hide();
 
         /// <summary>
+        /// Closes the window
+        /// </summary>
+        void Close();
+        void DestroyPreview();
+
+        /// <summary>
         /// Data-binding interface for the datacontext of the IPreviewCaptureWindow
         /// </summary>
-        object DataContext { get; set; }
+        object DataContext { get; set; } 
 
         /// <summary>
         /// Event that gets fired when the window is closed.
         /// </summary>
         event EventHandler Closed;
-
         /// <summary>
-        /// Event that gets fired when the window is being closed.
+        /// Closing handlers may set Cancel to true on the event arguments to keep the window open.
         /// </summary>
-        event System.ComponentModel.CancelEventHandler Closing;
-
-        /// <summary>
-        /// Closes the window
-        /// </summary>
-        void Close();
+        event CancelEventHandler Closing;
+        event EventHandler ContentRendered;
     }
 }

@@ -4,7 +4,7 @@ using System.IO;
 using LiteRecorderCommon;
 using LiteRecorderCommon.Settings;
 using LiteRecorderRes;
-using Microsoft.Practices.Unity;
+using Unity;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SnagitLite.Utilities;

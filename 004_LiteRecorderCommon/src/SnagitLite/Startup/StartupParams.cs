@@ -1,5 +1,5 @@
 using LiteRecorderCommon.SignIn;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections.Specialized;
 using System.Linq;

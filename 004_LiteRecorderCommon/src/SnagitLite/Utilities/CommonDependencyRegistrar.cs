@@ -1,6 +1,6 @@
 using System;
 using LiteRecorderInterop;
-using Microsoft.Practices.Unity;
+using Unity;
 using TechSmith.DependencyInjection;
 
 namespace SnagitLite.Utilities

@@ -74,7 +74,7 @@ namespace SnagitLite.Utilities
 
         public static Visibility GetMinimizeButtonVisibility(DependencyObject d)
         {
-            return d.GetValue<Visibility>(MinimizeButtonVisibilityProperty);
+            return (Visibility)d.GetValue(MinimizeButtonVisibilityProperty);
         }
 
         public static void SetMinimizeButtonVisibility(DependencyObject d, Visibility value)
