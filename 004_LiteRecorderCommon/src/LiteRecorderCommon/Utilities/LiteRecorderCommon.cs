@@ -141,6 +141,13 @@ namespace LiteRecorderCommon.VideoRecorder
         BitmapSource Image { get; set; }
     }
 
+    /// <summary>
+    /// A capture holding a recorded video file.
+    /// </summary>
+    public interface IVideoCapture : ICapture
+    {
+    }
+
     public interface IImagePreviewController
     {
         Task<PreviewResult> ShowImagePreviewAsync(IImageCapture capture);

@@ -8,6 +8,20 @@ namespace SnagitLite.Upload
     /// </summary>
     public class UploadResult
     {
+        /// <summary>
+        /// How an upload ended; an upload stopped by the account's upload limit is a failure too.
+        /// </summary>
+        public enum UploadCompletion { Success, Failed, FailedDueToUploadLimits }
+
+        public UploadResult(UploadCompletion completion,
+                            HttpStatusCode? statusCode = null,
+                            string reasonPhrase = null,
+                            string linkToContent = null)
+            : this(completion == UploadCompletion.Success, statusCode, reasonPhrase, linkToContent)
+        {
+            Completion = completion;
+        }
+
         public UploadResult(bool success,
                             HttpStatusCode? statusCode = null,
                             string reasonPhrase = null,
@@ -17,7 +31,10 @@ namespace SnagitLite.Upload
             StatusCode = statusCode;
             ReasonPhrase = reasonPhrase;
             LinkToContent = linkToContent;
+            Completion = success ? UploadCompletion.Success : UploadCompletion.Failed;
         }
+
+        public UploadCompletion Completion { get; }
 
         public bool Success { get; }
         public HttpStatusCode? StatusCode { get; }

@@ -1,0 +1,106 @@
+using System;
+using LiteRecorderCommon;
+using LiteRecorderCommon.Recovery;
+using LiteRecorderCommon.SignIn;
+using LiteRecorderCommon.Upload;
+using SnagitLite.Telemetry;
+
+namespace SnagitLite.Startup
+{
+    /// <summary>
+    /// The normal start. A second launch hands its arguments to the running instance and ends.
+    /// The first builds the capture window's controller, and with it the tray icon, before the
+    /// application runs; once it runs, the hotkey is registered before the window looks for it.
+    /// </summary>
+    public class AppStartup : IAppStartup
+    {
+        private readonly ISnagitLiteApp _app;
+        private readonly ISingleInstance _singleInstance;
+        private readonly IStartupParams _startupParams;
+        private readonly ITelemetry _telemetry;
+        private readonly ICaptureActivator _captureActivator;
+        private readonly ISignInManager _signInManager;
+        private readonly IUploader _uploader;
+        private readonly IFileRecovery _fileRecovery;
+        private readonly IAppUpdater _appUpdater;
+        private readonly INotifyIcon _notifyIcon;
+        private readonly Func<IMainUI> _createMainUI;
+        private IMainUI _mainUI;
+
+        /// <summary>
+        /// The app comes first, so that the application exists before the main UI is built.
+        /// </summary>
+        public AppStartup(ISnagitLiteApp app, ISingleInstance singleInstance, IStartupParams startupParams,
+            ITelemetry telemetry, ICaptureActivator captureActivator, ISignInManager signInManager, IUploader uploader,
+            IFileRecovery fileRecovery, IAppUpdater appUpdater, INotifyIcon notifyIcon, Func<IMainUI> createMainUI)
+        {
+            _app = app;
+            _singleInstance = singleInstance;
+            _startupParams = startupParams;
+            _telemetry = telemetry;
+            _captureActivator = captureActivator;
+            _signInManager = signInManager;
+            _uploader = uploader;
+            _fileRecovery = fileRecovery;
+            _appUpdater = appUpdater;
+            _notifyIcon = notifyIcon;
+            _createMainUI = createMainUI;
+        }
+
+        public void Run()
+        {
+            if (!_singleInstance.IsFirstInstance() && _singleInstance.ForwardParamsToRunningInstance())
+            {
+                return;
+            }
+
+            _app.InitializeComponent();
+            _mainUI = _createMainUI();
+            _app.AppStartup += OnAppStartup;
+            _app.SessionEnding += (sender, e) => _app.ShutdownApp();
+            _app.Run();
+        }
+
+        private async void OnAppStartup(object sender, AppStartupEventArgs e)
+        {
+            _app.AppStartup -= OnAppStartup;
+            _captureActivator.Init();
+            TrackLaunch();
+
+            await _signInManager.TryRestoreSavedToken();
+            if (_startupParams.LaunchedFromBrowser)
+            {
+                await _uploader.UpdateSettingsFromParameters(_startupParams);
+            }
+
+            // In the background only the tray icon shows, unless it is off.
+            if (_startupParams.StartupInBackground && _notifyIcon.IsEnabled)
+            {
+                _mainUI.Initialize();
+            }
+            else
+            {
+                _mainUI.Show();
+            }
+
+            await _fileRecovery.TryRecoverFilesAsync();
+            _appUpdater.StartUpdateTimer();
+        }
+
+        private void TrackLaunch()
+        {
+            switch (_startupParams.LaunchSource)
+            {
+                case LaunchSource.Desktop:
+                    _telemetry.TrackEvent(TelemetryEvent.DesktopLaunch);
+                    break;
+                case LaunchSource.Screencast:
+                    _telemetry.TrackEvent(TelemetryEvent.ScreencastLaunch);
+                    break;
+                case LaunchSource.Knowmia:
+                    _telemetry.TrackEvent(TelemetryEvent.KnowmiaLaunch);
+                    break;
+            }
+        }
+    }
+}
