@@ -37,6 +37,27 @@ namespace VideoPlayerControls
 
         public bool IsPlaying => _player.IsPlaying;
 
+        public ICommand TogglePauseCommand =>
+            _togglePauseCommand ?? (_togglePauseCommand = new RelayCommand(TogglePause, () => _player.IsReady));
+
+        public ICommand PreviousFrameCommand =>
+            _previousFrameCommand ?? (_previousFrameCommand = new RelayCommand(() => _player.FrameStep(false), () => _player.IsReady));
+
+        public ICommand NextFrameCommand =>
+            _nextFrameCommand ?? (_nextFrameCommand = new RelayCommand(() => _player.FrameStep(true), () => _player.IsReady));
+
+        private void TogglePause()
+        {
+            if (_player.IsPlaying)
+            {
+                _player.Pause();
+            }
+            else
+            {
+                _player.Play();
+            }
+        }
+
         /// <summary>
         /// The player becoming ready can change whether commands may run, so WPF is asked to query
         /// CanExecute again.

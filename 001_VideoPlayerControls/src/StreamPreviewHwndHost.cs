@@ -39,7 +39,7 @@ namespace VideoPlayerControls
             if (PreviewHwnd == IntPtr.Zero)
             {
                 _hWndParent = parentHwnd;
-                const uint WS_CHILD_VISIBLE_CLIPCHILDREN = 0x40000000 | 0x10000000 | 0x02000000; // WS_CHILD | WS_VISIBLE | WS_CLIPCHILDREN
+                const int WS_CHILD_VISIBLE_CLIPCHILDREN = 0x40000000 | 0x10000000 | 0x02000000; // WS_CHILD | WS_VISIBLE | WS_CLIPCHILDREN
                 PreviewHwnd = NativeMethods.CreateWindowEx(
                     0x00000080, // WS_EX_TOOLWINDOW  
                     "Static",

@@ -25,6 +25,17 @@ namespace VideoPlayerControls
 
 		#endregion
 
+		public VideoPlayerControl()
+		{
+			Loaded += OnLoaded;
+			Unloaded += OnUnloaded;
+			_previewHost = new StreamPreviewHwndHost();
+
+			Playback.OnError += IVideoPlayback_OnError;
+			Playback.Opened += OnPlaybackOpen;
+			Playback.Step += OnPlaybackStep;
+		}
+
 		#region circumvent limitations of user control
 
 		public IVideoPlayback Playback { get; } = new VideoPlayback();

@@ -23,6 +23,7 @@ namespace VideoPlayerControls
 		{
 			_videoplayback = player;
 			SetVolumeWithinLimits(initialVolume);
+			_videoplayback?.SetVolume(Volume);
 		}
 
 		/// <summary>
@@ -83,6 +84,11 @@ namespace VideoPlayerControls
 				}
 			}
 		}
+
+		/// <summary>
+		/// Checks the full-volume toggle, which a mute or a slider move also turns off.
+		/// </summary>
+		public bool FullVolume => _fullVolume;
 
 		#endregion
 
@@ -159,6 +165,7 @@ namespace VideoPlayerControls
 		{
 			_videoplayback?.SetVolume(Volume);
 			OnPropertyChanged(nameof(Volume));
+			OnPropertyChanged(nameof(FullVolume));
 		}
 
 		#endregion
