@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Shell;
 
-using TechSmith.Win32;
+using ObsaDex.Win32;
 
 namespace SnagitLite.Utilities
 {
