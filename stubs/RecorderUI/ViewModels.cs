@@ -74,13 +74,13 @@ namespace RecorderUI
 
         public int SelectionWidth
         {
-            get => (int)Math.Round(PixelArea.Width);
+            get => PixelArea.IsEmpty ? 0 : (int)Math.Round(PixelArea.Width);
             set => Resize(value, PixelArea.Height);
         }
 
         public int SelectionHeight
         {
-            get => (int)Math.Round(PixelArea.Height);
+            get => PixelArea.IsEmpty ? 0 : (int)Math.Round(PixelArea.Height);
             set => Resize(PixelArea.Width, value);
         }
 
