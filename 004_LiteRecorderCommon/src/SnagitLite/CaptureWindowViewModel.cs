@@ -3,7 +3,6 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using LiteRecorderCommon.CaptureWindow;
 using WPFCommonViewModel.ViewModel;
-using WPFCommonViewModel.Dispatcher;
 
 namespace SnagitLite
 {

@@ -11,7 +11,6 @@ namespace SnagitLite
     using LiteRecorderCommon.Upload;
     using LiteRecorderCommon.Utilities;
     using LiteRecorderCommon.VideoRecorder;
-    using LiteRecorderInterfaces.CaptureWindow;
     using LiteRecorderRes;
     using SnagitLite.Settings;
     using SnagitLite.Startup;

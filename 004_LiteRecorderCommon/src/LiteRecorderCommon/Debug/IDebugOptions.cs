@@ -1,4 +1,3 @@
-using CrashReporting;
 
 namespace LiteRecorderCommon.Debug
 {

@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Media.Imaging;
 using LiteRecorderCommon.Upload;
-using MonitorAware.Controls;
 using MonitorAware.Models;
 using Microsoft.Win32;
 using RecorderUI.Utilities;

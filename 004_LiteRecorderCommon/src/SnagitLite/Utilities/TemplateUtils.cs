@@ -74,7 +74,7 @@ namespace SnagitLite.Utilities
 
         public static Visibility GetMinimizeButtonVisibility(DependencyObject d)
         {
-            return (Visibility)d.GetValue(MinimizeButtonVisibilityProperty);
+            return d.GetValue<Visibility>(MinimizeButtonVisibilityProperty);
         }
 
         public static void SetMinimizeButtonVisibility(DependencyObject d, Visibility value)

@@ -79,7 +79,7 @@ namespace SnagitLite.Utilities
 
         public object Resolve(Type t, string name)
         {
-            return _container.Resolve(t, name);
+            return ((IUnityContainer)_container).Resolve(t, name);
         }
 
         public IEnumerable<object> ResolveAll(Type t)

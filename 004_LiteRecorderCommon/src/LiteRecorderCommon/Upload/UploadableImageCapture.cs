@@ -1,0 +1,38 @@
+using System.IO;
+using System.Windows.Media.Imaging;
+using TechSmith.ExtensibilityFramework.Plugins;
+
+namespace LiteRecorderCommon.Upload
+{
+    /// <summary>
+    /// An image as an upload: the bitmap in memory is sent as PNG under the name of its archive
+    /// file.
+    /// </summary>
+    public class UploadableImageCapture : IUploadable
+    {
+        private readonly BitmapSource _image;
+        private readonly string _path;
+
+        public UploadableImageCapture(BitmapSource image, string path)
+        {
+            _image = image;
+            _path = path;
+        }
+
+        public string ServerFileName => Path.GetFileName(_path);
+
+        public string DisplayName => Path.GetFileNameWithoutExtension(_path);
+
+        public Stream CreateStream()
+        {
+            var stream = new MemoryStream();
+            var encoder = new PngBitmapEncoder();
+            encoder.Frames.Add(BitmapFrame.Create(_image));
+            encoder.Save(stream);
+            stream.Position = 0;
+            return stream;
+        }
+
+        public FileMetadata GetMetadata() => new FileMetadata { FileName = ServerFileName, Title = DisplayName, OpenStream = CreateStream };
+    }
+}
