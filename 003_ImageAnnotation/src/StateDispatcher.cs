@@ -209,6 +209,19 @@ namespace ImageAnnotation
     {
       internal OperationState current;
 
+      public Dispatcher(AnnotationState initial)
+      {
+        this.current = OperationState.NewIdle(initial);
+      }
+
+      /// <summary>
+      /// AsyncDispatch for an update that needs no waiting.
+      /// </summary>
+      public FSharpAsync<Unit> Dispatch(FSharpFunc<AnnotationState, AnnotationState> fn)
+      {
+        return this.AsyncDispatch(new SyncUpdate(fn));
+      }
+
       /// <summary>
       /// Nothing runs when AsyncDispatch is called. Because the body is wrapped in Delay, updates
       /// queue in the order their asyncs are started, not the order they were created.
