@@ -61,7 +61,8 @@ namespace ImageAnnotation
             _dispatcher = new StateDispatcher.Dispatcher(NewState());
             _canvas.MouseLeftButtonDown += OnMouseDown;
             _canvas.MouseMove += OnMouseMove;
-            _canvas.MouseLeftButtonUp += OnMouseUp;
+            _canvas.MouseLeftButtonUp += (s, e) => _canvas.ReleaseMouseCapture();
+            _canvas.LostMouseCapture += OnDragEnded;
             AddHandler(DrawObjectEvent.OperationCompletedEvent, new RoutedEventHandler((s, e) => Update(st => Push(st, ((OperationCompletedEventArgs)e).Operation))));
             AddHandler(DrawObjectEvent.AnnotationCountChangedEvent, new RoutedEventHandler((s, e) => Recount()));
             AddHandler(DrawObjectEvent.SelectSecondaryColorEvent, new RoutedEventHandler((s, e) => SetCurrentValue(DefaultCalloutColorProperty, ((SelectSecondaryColorEventArgs)e).Color)));
@@ -192,6 +193,7 @@ namespace ImageAnnotation
             double scale = ZoomScale / DpiScale;
             _host.LayoutTransform = new ScaleTransform(scale, scale);
             AnnotationControls.ZoomTracker.SetZoom(_canvas, scale);
+            _host.AdornerLayer.Update();
             Update(s => With(s, scale: scale));
         }
 
@@ -272,28 +274,32 @@ namespace ImageAnnotation
 
         /// <summary>
         /// Ends a draw: an object big enough to keep goes on the history (undo hides it) and raises
-        /// ObjectCreated; a smaller one is dropped. Ends a move with an undoable step.
+        /// ObjectCreated; a smaller one is dropped. Ends a move with an undoable step. Runs when the
+        /// press's capture ends (mouse-up or lost), as an update, so after the one the press queued.
         /// </summary>
-        void OnMouseUp(object sender, MouseButtonEventArgs e)
+        void OnDragEnded(object sender, MouseEventArgs e)
         {
-            _canvas.ReleaseMouseCapture();
-            IDrawObject drawn = _drawing, moved = _moving;
-            var offset = _last - _start;
-            _drawing = _moving = null;
-            if (drawn != null)
-                Update(s =>
+            if (e.OriginalSource != _canvas)
+                return;
+            Update(s =>
+            {
+                IDrawObject drawn = _drawing, moved = _moving;
+                var offset = _last - _start;
+                _drawing = _moving = null;
+                if (drawn != null && !drawn.OperationEnded())
                 {
-                    if (!drawn.OperationEnded())
-                    {
-                        s = Select(s, null);
-                        _canvas.Children.Remove((UIElement)drawn);
-                        return s;
-                    }
+                    s = Select(s, null);
+                    _canvas.Children.Remove((UIElement)drawn);
+                }
+                else if (drawn != null)
+                {
                     DrawEvents.raiseEvent((UIElement)drawn, DrawObjectEvent.ObjectCreatedEvent, new ObjectCreatedEventArgs(drawn.Tool.Value));
-                    return Push(s, new DrawOperation(Hide(drawn), Show(drawn)));
-                });
-            else if (moved != null && offset.Length > 0)
-                Update(s => Push(s, new DrawOperation(Move(moved, -offset), Move(moved, offset))));
+                    s = Push(s, new DrawOperation(Hide(drawn), Show(drawn)));
+                }
+                else if (moved != null && offset.Length > 0)
+                    s = Push(s, new DrawOperation(Move(moved, -offset), Move(moved, offset)));
+                return s;
+            });
         }
     }
 }

@@ -1,9 +1,12 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
+using AnnotationControls;
 using ImageAnnotation;
 using ImageAnnotation.Helpers;
 using Microsoft.FSharp.Core;
@@ -40,8 +43,14 @@ public static class DragThumb
     public static Thumb create(IDragPoint point, IDrawObject drawObj, FrameworkElement element, bool acceptsMouseUp)
     {
         var thumb = new Thumb { Width = 10, Height = 10 };
-        // Gives the grip its size before the adorner first arranges it.
+        // Gives the grip its size before the adorner first arranges it; scaling by 1 / zoom keeps it
+        // 10 on screen at every zoom, filling the slot the adorner arranges it in.
         thumb.Arrange(new Rect(0, 0, 10, 10));
+        var scale = new ScaleTransform();
+        var zoom = new Binding { Path = new PropertyPath(ZoomTracker.ZoomProperty), Source = element, Converter = new Inverse() };
+        BindingOperations.SetBinding(scale, ScaleTransform.ScaleXProperty, zoom);
+        BindingOperations.SetBinding(scale, ScaleTransform.ScaleYProperty, zoom);
+        thumb.LayoutTransform = scale;
         double x0 = 0, y0 = 0;
         thumb.DragStarted += (s, e) => { x0 = point.X; y0 = point.Y; drawObj.OperationStarted(); };
         thumb.DragDelta += (s, e) =>
@@ -59,6 +68,12 @@ public static class DragThumb
                 DrawEvents.raiseOperationCompleted(element, new DrawOperation(moveTo(point, x0, y0), moveTo(point, x1, y1)));
         };
         return thumb;
+    }
+
+    sealed class Inverse : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => 1 / (double)value;
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
 
     static FSharpFunc<AnnotationState, AnnotationState> moveTo(IDragPoint point, double x, double y) =>

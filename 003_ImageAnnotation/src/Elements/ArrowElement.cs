@@ -30,8 +30,17 @@ namespace ImageAnnotation.Elements
                 this)));
         }
 
-        public Point Tail { get => _tail; set { _tail = value; InvalidateMeasure(); InvalidateVisual(); } }
-        public Point Head { get => _head; set { _head = value; InvalidateMeasure(); InvalidateVisual(); } }
+        public Point Tail { get => _tail; set { _tail = value; Changed(); } }
+        public Point Head { get => _head; set { _head = value; Changed(); } }
+
+        /// <summary>Redraws the arrow and puts its grips on the moved ends.</summary>
+        void Changed()
+        {
+            InvalidateMeasure();
+            InvalidateVisual();
+            if (_adorner.IsValueCreated)
+                _adorner.Value.InvalidateArrange();
+        }
 
         internal void setPaintColor(Color c)
         {
