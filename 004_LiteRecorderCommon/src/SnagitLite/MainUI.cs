@@ -465,7 +465,16 @@ namespace SnagitLite
             if (e.Setting == Setting.CaptureHotkey)
             {
                 Tuple<Key, ModifierKeys> hotkey = _settings.Get<Tuple<Key, ModifierKeys>>(Setting.CaptureHotkey);
-                SetHotkey(hotkey);
+                // A cleared hotkey is stored as Key.None, which is cleared rather than registered.
+                if (hotkey.Item1 == Key.None)
+                {
+                    _capture.ClearHotkey();
+                    RefreshHotkeyUI();
+                }
+                else
+                {
+                    SetHotkey(hotkey);
+                }
             }
         }
 
