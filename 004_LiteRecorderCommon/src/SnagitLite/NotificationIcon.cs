@@ -25,14 +25,17 @@ namespace SnagitLite
         private readonly ISettings _settings;
         private bool _initialized;
         private readonly IMessageBox _messageBox;
+        private readonly LiteRecorderCommon.Settings.IStartupSettingsCommitter _startupSettingsCommitter;
 
-        public NotificationIcon(ISnagitLiteApp app, IAppConfig appConfig, ISettings settings, IMessageBox messageBox)
+        public NotificationIcon(ISnagitLiteApp app, IAppConfig appConfig, ISettings settings, IMessageBox messageBox,
+            LiteRecorderCommon.Settings.IStartupSettingsCommitter startupSettingsCommitter)
         {
             _notifyIcon = new NotifyIcon { Text = Resources.ObsaDexCapture };
             _app = app;
             _config = appConfig;
             _settings = settings;
             _messageBox = messageBox;
+            _startupSettingsCommitter = startupSettingsCommitter;
 
             // Subscribed before startup so the icon can appear at launch. The handler unsubscribes
             // itself, so it runs once.
@@ -67,6 +70,8 @@ namespace SnagitLite
                     });
                 // Every result other than Yes, including closing the dialog, is stored as false.
                 _settings.Set<bool?>(Setting.EnableRunInBackground, result == MessageBoxResult.Yes);
+                // The Run entry carries /background only while running in the background is on.
+                _startupSettingsCommitter.CommitRunOnStartupSettings();
             }
         }
 
