@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using LiteRecorderCommon.Settings;
+using Microsoft.Win32;
+using SnagitLite.Installer;
+using SnagitLite.Settings;
+using Xunit;
+
+namespace LiteRecorder.Tests.Prefs
+{
+    /// <summary>
+    /// The Run entry that StartupSettingsCommitter keeps, checked in Mono's file-backed registry
+    /// (HKCU lives under ~/.mono/registry). Every Windows profile has the Run key; here the test
+    /// makes it. Tests that touch the Run entry share this collection, so none runs beside another.
+    /// </summary>
+    [Collection("Run entry")]
+    public class RunOnStartupTests : IDisposable
+    {
+        const string RunKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";
+        const string EntryName = "TechSmith Capture";
+        const string ExePath = @"C:\Users\me\AppData\Local\RelayRecorder\app-1.0.0\RelayRecorder.exe";
+
+        readonly MemorySettings _settings = new MemorySettings();
+        readonly IStartupSettingsCommitter _committer;
+
+        public RunOnStartupTests()
+        {
+            Registry.CurrentUser.CreateSubKey(RunKey).Close();
+            _committer = new StartupSettingsCommitter(_settings, new InstalledApp());
+        }
+
+        public void Dispose()
+        {
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(RunKey, true))
+            {
+                key.DeleteValue(EntryName, false);
+            }
+        }
+
+        static object RunEntry()
+        {
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(RunKey))
+            {
+                return key.GetValue(EntryName);
+            }
+        }
+
+        [Fact]
+        public void RunEntryStartsTheExeInTheBackgroundOnlyWhileThatIsOn()
+        {
+            _settings.Set(Setting.EnableRunOnStartup, true);
+            _settings.Set<bool?>(Setting.EnableRunInBackground, true);
+            _committer.CommitRunOnStartupSettings();
+            Assert.Equal("\"" + ExePath + "\" /background", RunEntry());
+
+            // The tray prompt's No (or the dialog's unticked box) drops the flag on the next commit.
+            _settings.Set<bool?>(Setting.EnableRunInBackground, false);
+            _committer.CommitRunOnStartupSettings();
+            Assert.Equal("\"" + ExePath + "\"", RunEntry());
+        }
+
+        [Fact]
+        public void RunEntryIsRemovedWhenRunOnStartupIsOffAndMissingIsNoError()
+        {
+            _settings.Set(Setting.EnableRunOnStartup, true);
+            _committer.CommitRunOnStartupSettings();
+            Assert.NotNull(RunEntry());
+
+            _settings.Set(Setting.EnableRunOnStartup, false);
+            _committer.CommitRunOnStartupSettings();
+            Assert.Null(RunEntry());
+
+            // Off again with no entry left: nothing to remove, and no exception.
+            _committer.CommitRunOnStartupSettings();
+            Assert.Null(RunEntry());
+        }
+
+        /// <summary>Settings held in memory: JsonSettings cannot load under Mono (its load-error
+        /// path names the WPF message box).</summary>
+        class MemorySettings : ISettings
+        {
+            readonly Dictionary<Setting, object> _values = new Dictionary<Setting, object>();
+
+            public T Get<T>(Setting setting) => _values.TryGetValue(setting, out object value) ? (T)value : default(T);
+
+            public void Set<T>(Setting setting, T value) => _values[setting] = value;
+
+            public event EventHandler<SettingChangedEventArgs> SettingChanged { add { } remove { } }
+        }
+
+        class InstalledApp : ISquirrelApp
+        {
+            public string RootAppDirectory => @"C:\Users\me\AppData\Local\RelayRecorder";
+            public string ExePath => RunOnStartupTests.ExePath;
+            public void HandleEvents(Action<Version> onInitialInstall = null, Action<Version> onAppUpdate = null,
+                Action<Version> onAppUninstall = null, Action onFirstRun = null) { }
+        }
+    }
+}
