@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LiteRecorderCommon.Settings;
 using Microsoft.Win32;
 using SnagitLite.Installer;
@@ -17,7 +18,6 @@ namespace LiteRecorder.Tests.Prefs
     public class RunOnStartupTests : IDisposable
     {
         const string RunKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";
-        const string EntryName = "TechSmith Capture";
         const string ExePath = @"C:\Users\me\AppData\Local\RelayRecorder\app-1.0.0\RelayRecorder.exe";
 
         readonly MemorySettings _settings = new MemorySettings();
@@ -33,15 +33,19 @@ namespace LiteRecorder.Tests.Prefs
         {
             using (RegistryKey key = Registry.CurrentUser.OpenSubKey(RunKey, true))
             {
-                key.DeleteValue(EntryName, false);
+                foreach (string name in key.GetValueNames().Where(n => ((string)key.GetValue(n)).Contains(ExePath)))
+                {
+                    key.DeleteValue(name);
+                }
             }
         }
 
-        static object RunEntry()
+        /// <summary>The value under Run that starts this exe (its name is the code's).</summary>
+        static string RunEntry()
         {
             using (RegistryKey key = Registry.CurrentUser.OpenSubKey(RunKey))
             {
-                return key.GetValue(EntryName);
+                return key.GetValueNames().Select(n => key.GetValue(n) as string).SingleOrDefault(v => v.Contains(ExePath));
             }
         }
 
