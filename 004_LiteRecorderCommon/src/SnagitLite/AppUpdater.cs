@@ -71,14 +71,14 @@ namespace SnagitLite
 
         public async Task UpdateAppAsync()
         {
+            // PostponeShutdown also serves as a busy flag. While a check runs, further calls
+            // return at once, and ShutdownApp waits.
+            if (_app.PostponeShutdown)
+            {
+                return;
+            }
             try
             {
-                // PostponeShutdown also serves as a busy flag. While a check runs, further calls
-                // return at once, and ShutdownApp waits.
-                if (_app.PostponeShutdown)
-                {
-                    return;
-                }
                 _app.PostponeShutdown = true;
                 var url = await GetUpdateUrl();
                 using (T mgr = _createUpdateManager(url))
@@ -97,7 +97,7 @@ namespace SnagitLite
             }
             finally
             {
-               // Always cleared so that a pending shutdown can go ahead.
+               // Cleared once this check ends, so that a pending shutdown can go ahead.
                _app.PostponeShutdown = false;
             }
         }
