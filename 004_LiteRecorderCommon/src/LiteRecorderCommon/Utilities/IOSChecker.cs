@@ -8,7 +8,7 @@ namespace LiteRecorderCommon.Utilities
         /// <summary>
         /// Use IEnvironment to get the operating system version
         /// </summary>
-        /// <returns>true if the user is running Windows 7 or Windows 8, false otherwise</returns>
+        /// <returns>true if the user is running Windows 10 or later, false otherwise</returns>
         bool IsSupportedOS();
     }
 }
