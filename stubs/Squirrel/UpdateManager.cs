@@ -1,9 +1,9 @@
 // Stand-in for the outside library Squirrel (the updater): reads the release list (RELEASES) at
-// the update location, a local folder or file URL, and reports the newest release. Downloading and
-// installing a release is not rebuilt.
+// the update location (an http(s) URL, a local folder or a file URL) and reports the newest release
+// when it is newer than the running program. Downloading and installing a release is not rebuilt.
 using System;
-using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -12,7 +12,7 @@ namespace Squirrel
 {
     public interface IUpdateManager : IDisposable
     {
-        /// <summary>The newest release at the update location, or null when it lists none.</summary>
+        /// <summary>The newest release at the update location when it is newer than the installed one, else null.</summary>
         Task<ReleaseEntry> UpdateApp();
         Version CurrentlyInstalledVersion();
     }
@@ -57,8 +57,9 @@ namespace Squirrel
 
         public Task<ReleaseEntry> UpdateApp() => Task.Run(() =>
         {
-            var releases = File.ReadAllLines(Path.Combine(LocalFolder(), "RELEASES"));
-            return releases.Select(ReleaseEntry.Parse).Where(e => e != null).OrderByDescending(e => e.Version).FirstOrDefault();
+            var releases = ReadReleases().Split('\n');
+            return releases.Select(ReleaseEntry.Parse).Where(e => e != null && e.Version > CurrentlyInstalledVersion())
+                .OrderByDescending(e => e.Version).FirstOrDefault();
         });
 
         /// <summary>The version of the running program.</summary>
@@ -69,11 +70,11 @@ namespace Squirrel
         {
         }
 
-        string LocalFolder()
+        /// <summary>RELEASES under the location: an http(s) or file URL, or a local folder.</summary>
+        string ReadReleases()
         {
-            if (Uri.TryCreate(_updateLocation, UriKind.Absolute, out var uri) && !uri.IsFile)
-                throw new NotSupportedException($"Only a local folder or file URL is read for updates, not {_updateLocation}.");
-            return uri?.LocalPath ?? _updateLocation;
+            using (var client = new WebClient())
+                return client.DownloadString(_updateLocation.TrimEnd('/', '\\') + "/RELEASES");
         }
     }
 }
