@@ -86,13 +86,13 @@ namespace LiteRecorderCommon
         }
 
         /// <summary>
-        /// Unlike videos, no uniqueness check here, so two screenshots in the same second share one
-        /// path.
+        /// Like videos, two screenshots in the same second get a numeric suffix instead of
+        /// overwriting.
         /// </summary>
         public ImageCapture MoveImageToArchive(BitmapSource bitmap)
         {
-            var fileName = $"{_dateTime.Now:yyyy-MM-dd_HH-mm-ss}.png";
-            var path = Path.Combine(GetOrCreateArchiveDir(), fileName);
+            var fileName = $"{_dateTime.Now:yyyy-MM-dd_HH-mm-ss}";
+            var path = GetUniqueFilePath(GetOrCreateArchiveDir(), fileName, "png");
             _pngEncoder.SaveAs(bitmap, path);
 
             return _captureFactory.CreateImageCapture(bitmap, path);
