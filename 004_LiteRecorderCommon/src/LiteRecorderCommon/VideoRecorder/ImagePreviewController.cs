@@ -66,6 +66,9 @@ namespace LiteRecorderCommon.VideoRecorder
             }
 
             // upload
+            // The annotated image goes to its archive path first, so the file that Upload later
+            // keeps, or Save As copies, after a failed upload holds the annotations.
+            _encoder.SaveAs(capture.Image, capture.FilePath);
             var uploadResult = await _uploadState.DoUploadAsync(capture, UploadCompleteButtons.ReturnOrDiscard);
 
             // Reported as a deferral so the caller queues it, and the file is kept on disk.
