@@ -5,6 +5,7 @@ namespace SnagitLite.PreviewRecording
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Interop;
+    using System.Windows.Media;
     using System.Windows.Media.Imaging;
     using TechSmith.Win32;
 
@@ -16,6 +17,20 @@ namespace SnagitLite.PreviewRecording
         public PreviewImageWindow()
         {
             this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// Hands the window's DPI scale to the view model, so the annotation control shows the
+        /// capture pixel for pixel at actual size. The data context is set before Show; the app is
+        /// system-DPI aware, so the scale does not change while the window is open.
+        /// </summary>
+        protected override void OnSourceInitialized(EventArgs e)
+        {
+            base.OnSourceInitialized(e);
+            if (DataContext is PreviewImageViewModel viewModel)
+            {
+                viewModel.DpiScale = VisualTreeHelper.GetDpi(this).DpiScaleX;
+            }
         }
 
         /// <summary>
