@@ -29,6 +29,7 @@ namespace LiteRecorderCommon.SignIn
 		public void OnSignInAuthenticated()
 		{
 			_log.Log("IdentityAccountListener.OnSignInAuthenticated");
+			SignInCompleted?.Invoke(this, new SignInCompletedEventArgs(SignInCompletedStatus.Authenticated));
 		}
 
 		public void OnSignInCanceled()

@@ -50,15 +50,14 @@ namespace LiteRecorderCommon.SignIn
 			_log.Log("OnAuthCodeRecieved");
 			await _accountController.Value.CompleteAuthenticationAsync(e.AuthCode);
 			_log.Log("Auth code sent...");
-			if (_accountController.Value.IsSignedIn())
-			{
-				_signInTask.SetResult(new SignInCompletedEventArgs(SignInCompletedStatus.Authenticated));
-			}
+			OnSignInCompleted(this, _accountController.Value.IsSignedIn()
+				? new SignInCompletedEventArgs(SignInCompletedStatus.Authenticated)
+				: new SignInCompletedEventArgs(SignInCompletedStatus.Error, "The sign-in code was not accepted"));
 		}
 
 		private void OnSignInCompleted(object sender, SignInCompletedEventArgs e)
 		{
-			_signInTask?.SetResult(e);
+			_signInTask?.TrySetResult(e);
 
 			ExternalInteractionCompleted?.Invoke(this, EventArgs.Empty);
 		}
@@ -72,8 +71,9 @@ namespace LiteRecorderCommon.SignIn
 		private void StartSignIn()
 		{
 			_log.Log("Starting sign in...");
-			_accountController.Value.SignInAsync();
+			_signInTask?.TrySetResult(new SignInCompletedEventArgs(SignInCompletedStatus.Cancelled));
 			_signInTask = new TaskCompletionSource<SignInCompletedEventArgs>();
+			_accountController.Value.SignInAsync();
 		}
 
 		public string GetAccessToken()

@@ -8,9 +8,16 @@ namespace LiteRecorderCommon.Upload
     {
         private ISignInManager _manager;
 
-        public SignInContext(ISignInManager manager)
+        public SignInContext(ISignInManager manager, IIdentityAccountListener accountListener)
         {
             _manager = manager;
+            accountListener.SignInCompleted += (sender, e) =>
+            {
+                if (e.Status == SignInCompletedStatus.Authenticated)
+                {
+                    UserSignedIn?.Invoke(this, System.EventArgs.Empty);
+                }
+            };
         }
 
         #region Implementation of ISignInContext<TSignInInfo>
