@@ -144,8 +144,11 @@ namespace LiteRecorderCommon
             }
 
             // May shut the app down if sign-in and destination cannot be confirmed; this runs
-            // before IsCapturing is set.
-            await PreventNonEntitledCapture();
+            // before IsCapturing is set, and no capture starts then.
+            if (!await PreventNonEntitledCapture())
+            {
+                return CaptureResult.Canceled;
+            }
 
             IsCapturing = true;
             CaptureStarted?.Invoke(this, EventArgs.Empty);
@@ -163,15 +166,21 @@ namespace LiteRecorderCommon
                 return CaptureResult.Canceled;
             }
 
-            CaptureResult result = await _recorder.CaptureAsync(Settings);
+            CaptureResult result = CaptureResult.Canceled;
+            try
+            {
+                result = await _recorder.CaptureAsync(Settings);
+            }
+            finally
+            {
+                // Device and webcam choices made during the capture are saved even when it was
+                // canceled or failed.
+                _settingsStore.SaveSettings(Settings);
 
-            // Device and webcam choices made during the capture are saved even when it was
-            // canceled.
-            _settingsStore.SaveSettings(Settings);
-
-            _hotkeys.RegisterHotkey(_captureHotkey);
-            IsCapturing = false;
-            CaptureCompleted?.Invoke(this, new CaptureCompletedEventArgs(result));
+                _hotkeys.RegisterHotkey(_captureHotkey);
+                IsCapturing = false;
+                CaptureCompleted?.Invoke(this, new CaptureCompletedEventArgs(result));
+            }
 
             VideoMemoryInvalidateCache.InvalidateCache();
 
@@ -199,11 +208,17 @@ namespace LiteRecorderCommon
             _hotkeys.UnregisterHotkey(_captureHotkey);
             CaptureStarted?.Invoke(this, EventArgs.Empty);
 
-            CaptureResult result = await _recorder.ResumeCaptureAsync(path);
-
-            IsCapturing = false;
-            _hotkeys.RegisterHotkey(_captureHotkey);
-            CaptureCompleted?.Invoke(this, new CaptureCompletedEventArgs(result));
+            CaptureResult result = CaptureResult.Canceled;
+            try
+            {
+                result = await _recorder.ResumeCaptureAsync(path);
+            }
+            finally
+            {
+                IsCapturing = false;
+                _hotkeys.RegisterHotkey(_captureHotkey);
+                CaptureCompleted?.Invoke(this, new CaptureCompletedEventArgs(result));
+            }
             return result;
         }
 
@@ -227,9 +242,9 @@ namespace LiteRecorderCommon
 
         /// <summary>
         /// The sign-in dialog repeats until a destination is confirmed; signing out between tries
-        /// lets another account be used. Closing the dialog ends the app.
+        /// lets another account be used. Closing the dialog ends the app and returns false.
         /// </summary>
-        private async Task PreventNonEntitledCapture()
+        private async Task<bool> PreventNonEntitledCapture()
         {
             if (_destinationChecker.CheckDestination && !await _destinationChecker.EnsureDestination())
             {
@@ -249,8 +264,10 @@ namespace LiteRecorderCommon
                 if (!success)
                 {
                     _application.ShutdownApp();
+                    return false;
                 }
             }
+            return true;
         }
     }
 }

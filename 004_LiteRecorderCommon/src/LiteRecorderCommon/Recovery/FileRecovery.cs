@@ -54,9 +54,10 @@ namespace LiteRecorderCommon.Recovery
 				string outFilePath = String.Empty;
 				while (_fileRecoveryInterop.RecoverableFileExists)
 				{
+					string restoredFilePath = String.Empty;
 					try
 					{
-						outFilePath = _fileRecoveryInterop.RestoreFile ( );
+						restoredFilePath = _fileRecoveryInterop.RestoreFile ( );
 					}
 					catch (Exception e)
 					{
@@ -65,9 +66,9 @@ namespace LiteRecorderCommon.Recovery
 							String.Format ( "Failed to restore file due to an exception.{0} {1}",Environment.NewLine, e));
 
 					}
-					if (_recoveryFileChecker.CanRecoverFile (outFilePath))
+					if (_recoveryFileChecker.CanRecoverFile (restoredFilePath))
 					{
-						var video = _captureArchive.MoveVideoToArchive (outFilePath);
+						var video = _captureArchive.MoveVideoToArchive (restoredFilePath);
 						outFilePath = video?.FilePath ?? String.Empty;
 					}
 					else

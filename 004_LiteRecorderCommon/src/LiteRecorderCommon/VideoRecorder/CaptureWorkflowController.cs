@@ -82,14 +82,19 @@ namespace LiteRecorderCommon.VideoRecorder
             // Starts as RedoSelection so the loop runs at least once; it repeats whenever the user
             // asks to pick the area again.
             var stepResult = StepResult.RedoSelection;
-            while (stepResult == StepResult.RedoSelection)
-                stepResult = await BeginCaptureAsync(settings);
+            try
+            {
+                while (stepResult == StepResult.RedoSelection)
+                    stepResult = await BeginCaptureAsync(settings);
+            }
+            finally
+            {
+                // Cleared even when a step throws, so a later capture is not turned away.
+                _isCapturing = false;
+            }
 
             if (stepResult == StepResult.UploadDeferred)
                 _telemetry.TrackEvent(TelemetryEvent.AddToUploadQueue);
-
-            // Cleared before mapping the result; an exception thrown earlier would leave it set.
-            _isCapturing = false;
 
             switch(stepResult)
             {

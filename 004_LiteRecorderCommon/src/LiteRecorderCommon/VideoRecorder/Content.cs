@@ -271,7 +271,7 @@ namespace LiteRecorderCommon.VideoRecorder
 
         private void RecorderInitialized(object sender, EventArgs e)
         {
-            _source.SetResult(VideoRecorderError.Success);
+            _source.SetResult(VideoRecorderError.None);
         }
 
         private void RecorderError(object sender, RecorderErrorEventArgs e)
@@ -371,6 +371,7 @@ namespace LiteRecorderCommon.VideoRecorder
         private int _pauseCount;
         private bool _sleepNotification;
         private bool _durationLimitExceeded;
+        private bool _canStop;
 
         public int UIProcessingDelay { get; set; } = 500;
 
@@ -408,8 +409,8 @@ namespace LiteRecorderCommon.VideoRecorder
                 ShowWebcamToggle = true,
                 MicOffToolTip = LiteRecorderRes.Resources.MicrophoneMuteTooltip,    // the rest are resources that can not be accessed from the view
                 MicOnToolTip = LiteRecorderRes.Resources.MicrophoneUnmuteTooltip,
-                SystemAudioOffToolTip = LiteRecorderRes.Resources.SystemAudioUnmuteTooltip,
-                SystemAudioOnToolTip = LiteRecorderRes.Resources.SystemAudioMuteTooltip,
+                SystemAudioOffToolTip = LiteRecorderRes.Resources.SystemAudioMuteTooltip,
+                SystemAudioOnToolTip = LiteRecorderRes.Resources.SystemAudioUnmuteTooltip,
                 WebcamOffToolTip = LiteRecorderRes.Resources.CamDisableTooltip,
                 WebcamOnToolTip = LiteRecorderRes.Resources.CamEnableTooltip,
                 IsDurationLimited = appConfig.IsDurationLimited,
@@ -431,6 +432,7 @@ namespace LiteRecorderCommon.VideoRecorder
             _recordingWindow = recordingWindow;
             _settings = settings;
             _sleepNotification = false;
+            _canStop = false;
             _sleepNotifier.SleepNotification += _sleepNotifier_SleepNotification;
 
             _recordingViewModel.RecordingAreaPoints = new WPFCommonControls.ViewModels.RectangleViewModel(_settings.RecordingAreaPoints);
@@ -481,6 +483,7 @@ namespace LiteRecorderCommon.VideoRecorder
             SnagitLite.Utilities.UIMessageProcessor.ProcessUIMessages(UIProcessingDelay);
 
             _hudWindow.IsEnabled = true;
+            _canStop = true;
             _durationLimitExceeded = false;
             _tickTime = DateTime.Now;
             _durationTimer.Start();
@@ -695,11 +698,11 @@ namespace LiteRecorderCommon.VideoRecorder
             // cancels the pending action once the recording task completes.
             _delayedProgressBarShow.PerformActionAfterDelay(ShowProgressBarAction, TimeSpan.FromMilliseconds(1000));
 
-            // IsEnabled works as a guard that the recorder is stopped only once; Finish, the
-            // duration limit, sleep and window close can all reach here, and the first caller
-            // disables the HUD.
-            if (_hudWindow.IsEnabled)
+            // The recorder is stopped only once; Finish, the duration limit, sleep and window
+            // close can all reach here, also while a dialog has disabled the HUD.
+            if (_canStop)
             {
+                _canStop = false;
                 _hudWindow.IsEnabled = false;
                 _durationTimer.Stop();
                 _recording.Stop();

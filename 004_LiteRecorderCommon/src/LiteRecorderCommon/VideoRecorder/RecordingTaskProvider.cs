@@ -102,11 +102,12 @@ namespace LiteRecorderCommon.VideoRecorder
         }
 
         /// <summary>
-        /// The recorder is cancelled first, so a cancel callback raised synchronously here would
-        /// also call SetResult on the same source and throw.
+        /// The recorder is cancelled first; its cancel callback is detached before, so this
+        /// session ends with the error, not as cancelled.
         /// </summary>
         private void RecorderError(object sender, RecorderErrorEventArgs e)
         {
+            _recorder.RecorderCanceled -= RecorderCanceled;
             _recorder.Cancel();
             _source.SetResult(new RecordingResult(RecordingResult.StopReason.FatalError, null, e.Error));
         }

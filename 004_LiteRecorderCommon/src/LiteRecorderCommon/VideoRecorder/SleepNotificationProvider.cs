@@ -9,7 +9,7 @@ namespace LiteRecorderCommon.VideoRecorder
     /// <summary>
     /// Provides a mechanism, across Windows versions, for determining if the computer is about to enter sleep mode.
     /// </summary>
-    internal class SleepNotificationProvider : ISleepNotificationProvider
+    internal class SleepNotificationProvider : ISleepNotificationProvider, IDisposable
     {
         private bool _disposed;
         private IntPtr _registrationHandle = IntPtr.Zero;

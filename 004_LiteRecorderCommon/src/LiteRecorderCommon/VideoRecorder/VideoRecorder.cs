@@ -51,9 +51,7 @@ namespace LiteRecorderCommon.VideoRecorder
             events.RecorderCanceled += OnRecorderCanceled;
             events.RecorderStopped += OnRecorderStopped;
             events.RecorderInitialized += OnRecorderInitialized;
-            // Errors are forwarded directly, not through OnRecorderError, so State is not reset to
-            // Idle when an error arrives.
-            events.RecorderError += (sender, args) => { RecorderError?.Invoke(this, args); };
+            events.RecorderError += OnRecorderError;
             events.VolumeLevelChanged += (sender, args) => { VolumeLevelChanged?.Invoke(this, args); };
             events.SystemAudioLevelChanged += (sender, args) => { SystemAudioLevelChanged?.Invoke(this, args); };
         }
