@@ -54,6 +54,14 @@ namespace SnagitLite.PreviewRecording
             this.Topmost = false;
             this.Focus();
         }
+
+        /// <summary>
+        /// Hands a player error to the view model's PlaybackErrorCommand.
+        /// </summary>
+        private void OnVideoPlayerError(object sender, VideoPlayerInterfaces.VideoPlayerErrorEventArgs e)
+        {
+            (DataContext as PreviewRecordingViewModel)?.PlaybackErrorCommand?.Execute(e);
+        }
         #endregion
 
         #region Implementation of IPreviewCaptureWindow
