@@ -1,5 +1,6 @@
 namespace LiteRecorderCommon.VideoRecorder
 {
+    using System;
     using System.IO;
     using System.Threading.Tasks;
     using SnagitLite.Utilities;
@@ -13,20 +14,23 @@ namespace LiteRecorderCommon.VideoRecorder
     public class ImagePreviewController : IImagePreviewController
     {
         private readonly CreateImagePreview _createImagePreview;
-        private readonly IUploadingState _uploadState;
+        private readonly Func<IUploadingState> _createUploadingState;
+        private IUploadingState _uploadState;
         private readonly IPngEncoder _encoder;
         private readonly IFile file;
 
-        public ImagePreviewController(CreateImagePreview createImagePreview, IUploadingState uploadingState, IPngEncoder encoder, SnagitLite.Utilities.IFile file)
+        public ImagePreviewController(CreateImagePreview createImagePreview, Func<IUploadingState> uploadingState, IPngEncoder encoder, SnagitLite.Utilities.IFile file)
         {
             _createImagePreview = createImagePreview;
-            _uploadState = uploadingState;
+            _createUploadingState = uploadingState;
             _encoder = encoder;
             this.file = file;
         }
 
         public Task<PreviewResult> ShowImagePreviewAsync(IImageCapture capture)
         {
+            // Made with the preview, so both talk to the uploader of the same upload mode.
+            _uploadState = _createUploadingState();
             return ShowImagePreviewAsync(capture, _createImagePreview());
         }
 
@@ -71,12 +75,13 @@ namespace LiteRecorderCommon.VideoRecorder
             // Reported as a deferral so the caller queues it, and the file is kept on disk.
             if (uploadResult.Status == UploadStatus.UploadLater)
             {
+                previewState.CloseWindow();
                 return PreviewResult.DeferUpload;
             }
 
-            // A finished upload that needs no re-preview removes the local file; a cancel or a
-            // reshow request falls through to show the preview again.
-            if (uploadResult.Status != UploadStatus.Canceled && !uploadResult.ReshowPreview)
+            // A finished upload that needs no re-preview removes the local file; a cancel, a
+            // failure or a reshow request falls through to show the preview again.
+            if (uploadResult.Status == UploadStatus.Succeeded && !uploadResult.ReshowPreview)
             {
                 try
                 {

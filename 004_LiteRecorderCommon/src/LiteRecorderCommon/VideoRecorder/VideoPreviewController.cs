@@ -1,5 +1,6 @@
 namespace LiteRecorderCommon.VideoRecorder
 {
+    using System;
     using System.IO;
     using System.Threading.Tasks;
     using LiteRecorderCommon.Upload;
@@ -11,10 +12,10 @@ namespace LiteRecorderCommon.VideoRecorder
     public class VideoPreviewController : IVideoPreviewController
     {
         private readonly CreateVideoPreview _createVideoPreview;
-        private readonly IUploadingState _uploadState;
+        private readonly Func<IUploadingState> _uploadState;
         private readonly IFile file;
 
-        public VideoPreviewController(CreateVideoPreview createVideoPreview, IUploadingState uploadingState, IFile file)
+        public VideoPreviewController(CreateVideoPreview createVideoPreview, Func<IUploadingState> uploadingState, IFile file)
         {
             _createVideoPreview = createVideoPreview;
             _uploadState = uploadingState;
@@ -33,6 +34,8 @@ namespace LiteRecorderCommon.VideoRecorder
         public async Task<PreviewResult> ShowVideoPreviewAsync(IVideoCapture video, RecordingPreviewOptions options)
         {
             IRecordingPreviewState previewState = _createVideoPreview.Invoke();
+            // Made with the preview, so both talk to the uploader of the same upload mode.
+            IUploadingState uploadState = _uploadState();
             var previewResult = await previewState.ShowPreviewAsync(video, options);
 
             // Anything other than Upload is returned unchanged; the file is left in place for the
@@ -42,23 +45,24 @@ namespace LiteRecorderCommon.VideoRecorder
                 return previewResult;
             }
             
-            var uploadResult = await _uploadState.DoUploadAsync(video, UploadCompleteButtons.Continue);
+            var uploadResult = await uploadState.DoUploadAsync(video, UploadCompleteButtons.Continue);
 
             if (uploadResult.Status == UploadStatus.UploadLater)
             {
                 return PreviewResult.DeferUpload;
             }
 
-            if (uploadResult.Status == UploadStatus.Canceled)
+            if (uploadResult.Status == UploadStatus.Canceled || uploadResult.Status == UploadStatus.Failed)
             {
-               // A cancelled upload reopens the preview without the original notification options.
+               // A cancelled or failed upload keeps the file and reopens the preview without the
+               // original notification options.
                return await ShowVideoPreviewAsync(video, RecordingPreviewOptions.Empty);
             }
 
             try
             {
-                // The local video is removed only after an upload that was neither deferred nor
-                // cancelled; a failed delete is ignored.
+                // The local video is removed only after an upload that succeeded; a failed delete
+                // is ignored.
                 file.Delete(video.FilePath);
             }
             catch (IOException)
