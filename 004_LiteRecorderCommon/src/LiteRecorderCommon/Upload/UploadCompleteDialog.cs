@@ -6,9 +6,10 @@ using WPFCommonViewModel.Command;
 namespace LiteRecorderCommon.Upload
 {
     /// <summary>
-    /// Says that the upload is done, with its link, in the message box window. Continue (or OK)
-    /// answers true; Return, offered with ReturnOrDiscard, answers false. Closing the window
-    /// counts as Continue.
+    /// Says that the upload is done, with its link, in the message box window. Continue (Continue
+    /// editing with ReturnOrDiscard, or OK) answers true: the caller shows its preview again.
+    /// Close preview, offered with ReturnOrDiscard, answers false. Closing the window counts as
+    /// Continue, as closing the "finished" message box counts as Continue editing.
     /// </summary>
     public class UploadCompleteDialog : IUploadCompleteDialog
     {
@@ -50,9 +51,10 @@ namespace LiteRecorderCommon.Upload
 
             if (buttons == UploadCompleteButtons.ReturnOrDiscard)
             {
-                AddButton(Resources.ContinueEditing, false);
+                AddButton(Resources.ClosePreview, false);
             }
-            AddButton(buttons == UploadCompleteButtons.OK ? Resources.OK : "Continue", true);
+            AddButton(buttons == UploadCompleteButtons.OK ? Resources.OK
+                : buttons == UploadCompleteButtons.ReturnOrDiscard ? Resources.ContinueEditing : "Continue", true);
 
             window.ShowDialog();
             return result;

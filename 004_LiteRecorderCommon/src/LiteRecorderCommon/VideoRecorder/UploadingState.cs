@@ -118,7 +118,7 @@ namespace LiteRecorderCommon.VideoRecorder
 				_source.SetResult(new UploadResultInfo
 				{
 					Status = UploadStatus.Succeeded,
-					ReshowPreview = !reshowPreview
+					ReshowPreview = reshowPreview
 				});
 			}
 			else if (e.Success && _completeButtons == UploadCompleteButtons.OK)
@@ -160,7 +160,7 @@ namespace LiteRecorderCommon.VideoRecorder
 				var errorCode = e.StatusCode.HasValue ? (int)e.StatusCode.Value : 0;
 				_telemetry.TrackEvent(TelemetryEvent.UploadError);
 				_telemetry.TrackMetric(TelemetryMetric.UploadErrorCode, errorCode);
-				// Marks the failure so a later cancel reports Error instead of Canceled and skips
+				// Marks the failure so a later cancel reports Failed instead of Canceled and skips
 				// the cancel telemetry event.
 				_uploadError = true;
 				ShowUploadFailedDialogOptions();
@@ -252,7 +252,7 @@ namespace LiteRecorderCommon.VideoRecorder
 			
 			_uploader.CancelAsync(false);
 			// Cancelled stays attached here, so closing the bar raises OnCancelled, which sets the
-			// result to Error.
+			// result to Failed.
 			_progressBar.Close();
 		}
 
