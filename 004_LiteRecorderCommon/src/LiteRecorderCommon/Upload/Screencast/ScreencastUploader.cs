@@ -25,6 +25,10 @@ namespace LiteRecorderCommon.Upload.Screencast
         /// Events from any other plugin id are ignored by PluginEventHandler.
         /// </summary>
         private const string ScreencastPluginId = "{672CDBDB-0270-4eb9-83EC-216377522D21}";
+        /// <summary>
+        /// Set when a limit event has ended the running upload with its own completion.
+        /// </summary>
+        private bool _limitHit;
 
         // Enum of all the possible Screencast plugin events we have been told to look for.
         private enum PluginEvents
@@ -69,6 +73,8 @@ namespace LiteRecorderCommon.Upload.Screencast
                         // As the decision to block the workflow has come from outside of the UI thread, we need to manually post the upload complete event and then call DoEvents()
                         // to manually let the UI thread catch up with the rest of the app. This will not happen if we let the regular workflow wait for the block to be lifted.
                         // There's no way to tell the plugin that we will be blocking the UI thread, so the work around below allows this dialog to be shown before the UI thread fully blocks.
+                        _limitHit = true;
+                        _cancelUpload?.Cancel();
                         InvokeUploadComplete(this, new UploadCompleteEventArgs(new UploadResult(UploadResult.UploadCompletion.FailedDueToUploadLimits)));
                         // Pumps queued messages so the completion handlers can render before the
                         // UI thread is blocked.
@@ -115,6 +121,7 @@ namespace LiteRecorderCommon.Upload.Screencast
             #endregion
             #region Perform Upload
             OutputResultInfo result = new OutputResultInfo { Result = OutputResult.Failed};
+            _limitHit = false;
             try
             {
                 #region Plugin must block on what is supposed to be async method.
@@ -129,18 +136,18 @@ namespace LiteRecorderCommon.Upload.Screencast
                 CanCancel = true;
                 _cancelUpload = new System.Threading.CancellationTokenSource();
                 var outputInfo = await _outputProvider.ScreencastOutput.TryOutputAsync(files, this, _cancelUpload.Token);
-                // Only the first file's result is considered; an empty list would leave result
-                // null and make the checks below throw.
-                result = outputInfo.FirstOrDefault();
+                // Only the first file's result is considered; an empty list counts as failed.
+                result = outputInfo.FirstOrDefault() ?? result;
                 #endregion
             }
             catch (Exception)
             {
             }
             CanCancel = false;
-            // On cancellation no completion event is raised and _media is kept, so the same media
-            // can be uploaded again without another StartFileUpload call.
-            if (result.Result != OutputResult.Canceled)
+            // On cancellation, or after a limit event raised it already, no completion event is
+            // raised and _media is kept, so the same media can be uploaded again without another
+            // StartFileUpload call.
+            if (result.Result != OutputResult.Canceled && !_limitHit)
             {
                 // Cleared before notifying listeners, so a handler that starts a new upload is not
                 // overwritten afterwards.
