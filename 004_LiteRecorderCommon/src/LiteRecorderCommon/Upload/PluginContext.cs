@@ -18,8 +18,9 @@ namespace LiteRecorderCommon.Upload
     {
         /// <summary>
         /// Holds a temporary location for plugins who are too lazy to provide their own Preferences directory
+        /// (the app's settings folder, which the settings create)
         /// </summary>
-        private readonly string _prefsDirectory = Path.Combine(Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "RelayRecorder_Settings");
+        private readonly string _prefsDirectory;
         /// <summary>
         /// Every plugin and module gets this same shared folder, whatever ids it passes in.
         /// </summary>
@@ -35,10 +36,11 @@ namespace LiteRecorderCommon.Upload
         /// The event args instances raised by this class are always PluginEventArgs, which
         /// ScreencastUploader casts to without a type check.
         /// </summary>
-        public PluginContext(SnagitLite.ISnagitLiteApp app, SnagitLite.Startup.IStartupParams startupParams)
+        public PluginContext(SnagitLite.ISnagitLiteApp app, SnagitLite.Startup.IStartupParams startupParams, Settings.ISettingsDirectoryResolver settingsDirectory)
         {
             _app = app;
             _startupParams = startupParams;
+            _prefsDirectory = settingsDirectory.Resolve();
         }
 
         public nint GetParentWindowHwnd()
