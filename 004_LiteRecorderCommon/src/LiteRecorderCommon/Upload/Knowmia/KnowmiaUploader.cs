@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Knowmia.Uploader;
+using LiteRecorderCommon.DestinationPicker;
 using SnagitLite.Settings;
 using SnagitLite.Startup;
 using SnagitLite.Upload;
@@ -13,7 +14,8 @@ using TechSmith.ExtensibilityFramework.Plugins.Output;
 namespace LiteRecorderCommon.Upload.Knowmia
 {
     /// <summary>
-    /// Uploads to the Knowmia location saved in the settings. Knowmia can be cancelled only
+    /// Uploads to the Knowmia location saved in the settings, when the account is entitled to it
+    /// (otherwise the upload fails, as the server would refuse it). Knowmia can be cancelled only
     /// before the file is handed to the plugin.
     /// </summary>
     public class KnowmiaUploader : UploaderCommon
@@ -23,12 +25,14 @@ namespace LiteRecorderCommon.Upload.Knowmia
 
         private readonly IKnowmiaOutputProvider _outputProvider;
         private readonly ISettings _settings;
+        private readonly IEntitlementsProvider _entitlements;
 
-        public KnowmiaUploader(IKnowmiaOutputProvider provider, IMessageBox messageBox, ISettings settings)
+        public KnowmiaUploader(IKnowmiaOutputProvider provider, IMessageBox messageBox, ISettings settings, IEntitlementsProvider entitlements)
         {
             _outputProvider = provider;
             _messageBox = messageBox;
             _settings = settings;
+            _entitlements = entitlements;
         }
 
         public override async Task CompleteUploadAsync()
@@ -57,8 +61,11 @@ namespace LiteRecorderCommon.Upload.Knowmia
 
                 CanCancel = false;
                 var location = _settings.Get<Location>(Setting.UploadLocation);
-                var outputInfo = await _outputProvider.KnowmiaOutput.TryOutputAsync(location, files, this, CancellationToken.None);
-                result = outputInfo.FirstOrDefault();
+                if (_entitlements.LastLocations().Contains(location))
+                {
+                    var outputInfo = await _outputProvider.KnowmiaOutput.TryOutputAsync(location, files, this, CancellationToken.None);
+                    result = outputInfo.FirstOrDefault();
+                }
             }
             catch (Exception)
             {
