@@ -294,10 +294,16 @@ namespace LiteRecorderCommon.Utilities
 
 		public bool TrySetText(string text)
 		{
+			// Up to 5 attempts, 0.1 second apart, while another process holds the clipboard.
+			for (int attempt = 1; ; attempt++)
 			try
 			{
 				System.Windows.Clipboard.SetText(text);
 				return true;
+			}
+			catch (System.Runtime.InteropServices.ExternalException) when (attempt < 5)
+			{
+				System.Threading.Thread.Sleep(100);
 			}
 			catch (System.Runtime.InteropServices.ExternalException)
 			{
