@@ -105,7 +105,7 @@ namespace LiteRecorder.Tests.Video
                 File.WriteAllText(path, "video");
                 var preview = new FakePreview();
                 var upload = new FakeUpload();
-                var controller = new VideoPreviewController(() => preview, upload, new FileWrapper());
+                var controller = new VideoPreviewController(() => preview, () => upload, new FileWrapper());
 
                 // Upload later and Delete come back without an upload (the preview state deletes).
                 preview.Answer = PreviewResult.DeferUpload;
