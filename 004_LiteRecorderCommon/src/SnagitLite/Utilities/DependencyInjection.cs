@@ -4,11 +4,17 @@ using LiteRecorderCommon.DestinationPicker.Expiration;
 using LiteRecorderCommon.DestinationPickerWindow;
 using LiteRecorderCommon.Debug;
 using LiteRecorderCommon.Logging;
+using LiteRecorderCommon.Recovery;
 using LiteRecorderCommon.Settings;
+using LiteRecorderCommon.SignIn;
 using LiteRecorderCommon.Upload;
 using LiteRecorderCommon.Upload.Knowmia;
+using LiteRecorderCommon.Upload.Screencast;
 using LiteRecorderCommon.Utilities;
 using LiteRecorderCommon.VideoRecorder;
+using LiteRecorderCommon.Webcam;
+using Identity.Product.Services;
+using Identity.Product.UI.Interfaces;
 using LiteRecorderInterfaces;
 using Unity;
 using Unity.Injection;
@@ -88,7 +94,7 @@ namespace SnagitLite.Utilities
             container.RegisterType<ISleepBlocker, SleepBlocker>();
             container.RegisterType<IVirtualScreen, VirtualScreenWrapper>();
             container.RegisterType<ISelectionState, SelectionState>();
-            container.RegisterType<IPrecaptureChoiceState, PrecaptureVideoChooser>();
+            container.RegisterType<IPrecaptureChoiceState, PrecaptureChoiceState>();
             container.RegisterType<IPrecaptureVideoState, PrecaptureVideoState>();
             container.RegisterType<ICountdownState, CountdownState>();
             container.RegisterType<IInitializingState, InitializingState>();
@@ -142,6 +148,43 @@ namespace SnagitLite.Utilities
             container.RegisterType<ICaptureFactory, CaptureFactory>(new ContainerControlledLifetimeManager());
             container.RegisterInstance(new GetFileInfo(path => new FileInfoWrapper(path)));
             container.RegisterType<IPngEncoder, PngEncoder>();
+            // Shared: the sign-in dialog that a capture opened is the one a second launch brings
+            // forward, and the webcam preview is one window across the capture states.
+            container.RegisterType<ISignInUI, SignInUI>(new ContainerControlledLifetimeManager());
+            container.RegisterType<ICameraPreview, CameraPreview>(new ContainerControlledLifetimeManager());
+            RegisterStartServices(container);
+        }
+
+        /// <summary>
+        /// The services of the normal start that hold no window: the second-launch pipe, the launch
+        /// parameters, sign-in, upload and recovery. Each is shared, so every user sees the same
+        /// pipe, account, parameters and uploader. IUploader is the uploader of the upload mode
+        /// saved when it is resolved, so each capture uses the destination chosen at that time.
+        /// </summary>
+        public static void RegisterStartServices(UnityContainer container)
+        {
+            container.RegisterType<ICommandLineParamsSource, CommandLineParamsSource>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IStartupParams, StartupParams>(new ContainerControlledLifetimeManager());
+            container.RegisterType<ISingleInstance, SingleInstance>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IEnvironmentHelper, EnvironmentHelper>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IIdentityAccountListener, IdentityAccountListener>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IContentProvider, IdentityContentProvider>(new ContainerControlledLifetimeManager());
+            container.RegisterInstance(new CreateAccountController(
+                (productData, profile, action, listener, content, control, owner, parent, reserved, server) =>
+                    new AccountController(productData, profile, action, listener, content, control, owner, parent, reserved, server)));
+            container.RegisterType<ISignInManager, IdentitySignIn>(new ContainerControlledLifetimeManager());
+            // One PluginContext serves IPluginContext (registered above) and ICapturePluginContext,
+            // so the Screencast uploader hears the events the plugins report through their context.
+            container.RegisterType<PluginContext>(new ContainerControlledLifetimeManager());
+            container.RegisterType<ICapturePluginContext, PluginContext>();
+            container.RegisterType<IScreencastOutputProvider, ScreencastOutputProvider>(new ContainerControlledLifetimeManager());
+            container.RegisterType<ScreencastUploader>(new ContainerControlledLifetimeManager());
+            container.RegisterType<KnowmiaUploader>(new ContainerControlledLifetimeManager());
+            container.RegisterFactory<IUploader>(c => c.Resolve<ISettings>().Get<UploadMode>(Setting.UploadMode) == UploadMode.Knowmia
+                ? (IUploader)c.Resolve<KnowmiaUploader>()
+                : c.Resolve<ScreencastUploader>());
+            container.RegisterType<IRecoveryFileChecker, RecoveryFileChecker>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IFileRecovery, FileRecovery>(new ContainerControlledLifetimeManager());
         }
 
         /// <summary>
