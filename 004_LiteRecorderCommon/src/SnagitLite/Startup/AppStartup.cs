@@ -2,7 +2,7 @@ using System;
 using LiteRecorderCommon;
 using LiteRecorderCommon.Recovery;
 using LiteRecorderCommon.SignIn;
-using LiteRecorderCommon.Upload;
+using LiteRecorderCommon.Upload.Knowmia;
 using SnagitLite.Telemetry;
 
 namespace SnagitLite.Startup
@@ -20,7 +20,7 @@ namespace SnagitLite.Startup
         private readonly ITelemetry _telemetry;
         private readonly ICaptureActivator _captureActivator;
         private readonly ISignInManager _signInManager;
-        private readonly IUploader _uploader;
+        private readonly KnowmiaUploader _knowmiaUploader;
         private readonly IFileRecovery _fileRecovery;
         private readonly IAppUpdater _appUpdater;
         private readonly INotifyIcon _notifyIcon;
@@ -31,7 +31,7 @@ namespace SnagitLite.Startup
         /// The app comes first, so that the application exists before the main UI is built.
         /// </summary>
         public AppStartup(ISnagitLiteApp app, ISingleInstance singleInstance, IStartupParams startupParams,
-            ITelemetry telemetry, ICaptureActivator captureActivator, ISignInManager signInManager, IUploader uploader,
+            ITelemetry telemetry, ICaptureActivator captureActivator, ISignInManager signInManager, KnowmiaUploader knowmiaUploader,
             IFileRecovery fileRecovery, IAppUpdater appUpdater, INotifyIcon notifyIcon, Func<IMainUI> createMainUI)
         {
             _app = app;
@@ -40,7 +40,7 @@ namespace SnagitLite.Startup
             _telemetry = telemetry;
             _captureActivator = captureActivator;
             _signInManager = signInManager;
-            _uploader = uploader;
+            _knowmiaUploader = knowmiaUploader;
             _fileRecovery = fileRecovery;
             _appUpdater = appUpdater;
             _notifyIcon = notifyIcon;
@@ -64,21 +64,22 @@ namespace SnagitLite.Startup
         private async void OnAppStartup(object sender, AppStartupEventArgs e)
         {
             _app.AppStartup -= OnAppStartup;
+            // The main UI is initialized right after the hotkey is registered, before anything
+            // waits: it finds the hotkey, and no capture can end before its handlers are joined.
             _captureActivator.Init();
+            _mainUI.Initialize();
             TrackLaunch();
 
             await _signInManager.TryRestoreSavedToken();
             if (_startupParams.LaunchedFromBrowser)
             {
-                await _uploader.UpdateSettingsFromParameters(_startupParams);
+                // A browser launch names a Knowmia location; the Screencast uploader takes no
+                // parameters.
+                await _knowmiaUploader.UpdateSettingsFromParameters(_startupParams);
             }
 
             // In the background only the tray icon shows, unless it is off.
-            if (_startupParams.StartupInBackground && _notifyIcon.IsEnabled)
-            {
-                _mainUI.Initialize();
-            }
-            else
+            if (!_startupParams.StartupInBackground || !_notifyIcon.IsEnabled)
             {
                 _mainUI.Show();
             }
