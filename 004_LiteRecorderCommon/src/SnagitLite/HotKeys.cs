@@ -44,8 +44,8 @@ namespace SnagitLite
                 UnregisterHotkey(hotKey);
             }
 
-            // A random hash as id; a clash with an existing key would make Add throw.
-            var id = Guid.NewGuid().GetHashCode();
+            // The first id free in the range the system takes from an application (0x0000-0xBFFF).
+            var id = Enumerable.Range(0, 0xC000).First(i => !_registeredHotKeys.ContainsKey(i));
             var result = Register(id, hotKey);
             if (result)
             {

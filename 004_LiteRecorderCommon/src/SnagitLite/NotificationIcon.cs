@@ -110,8 +110,9 @@ namespace SnagitLite
             {
                 InitializeNotifyIcon();
                 _initialized = true;
-                _app.Exit += ApplicationClosing;
             }
+            // Joined on every show, as Hide leaves it: the icon leaves the tray when the app exits.
+            _app.Exit += ApplicationClosing;
             _notifyIcon.Visible = true;
         }
 
