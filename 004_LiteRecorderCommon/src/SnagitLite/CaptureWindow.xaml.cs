@@ -1,4 +1,6 @@
+using System;
 using System.Windows;
+using System.Windows.Input;
 
 namespace SnagitLite
 {
@@ -7,6 +9,37 @@ namespace SnagitLite
         public CaptureWindow()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// What a closed window means (the tray, or the end of the app) is the view model's call.
+        /// </summary>
+        protected override void OnClosed(EventArgs e)
+        {
+            base.OnClosed(e);
+            (DataContext as CaptureWindowViewModel)?.WindowClosedCommand?.Execute(null);
+        }
+
+        /// <summary>
+        /// A key pressed in the hotkey box, with the modifiers held, becomes the capture hotkey.
+        /// Modifier keys alone wait for the key they modify; Tab moves on.
+        /// </summary>
+        private void HotKeyInputBox_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            Key key = e.Key == Key.System ? e.SystemKey : e.Key;
+            if (key == Key.Tab)
+            {
+                return;
+            }
+
+            e.Handled = true;
+            if (key == Key.LeftCtrl || key == Key.RightCtrl || key == Key.LeftAlt || key == Key.RightAlt
+                || key == Key.LeftShift || key == Key.RightShift || key == Key.LWin || key == Key.RWin)
+            {
+                return;
+            }
+
+            (DataContext as CaptureWindowViewModel)?.SetHotkeyCommand?.Execute(Tuple.Create(key, Keyboard.Modifiers));
         }
 
         public Window GetWindow()
