@@ -27,6 +27,8 @@ namespace LiteRecorder.Tests.Start
             container.RegisterInstance<ISnagitLiteApp>(null);
             container.RegisterInstance<IAppContextProvider>(null);
             container.RegisterInstance<IKnowmiaOutputProvider>(null);
+            container.RegisterType<LiteRecorderCommon.Settings.ISettingsDirectoryResolver, LiteRecorderCommon.Settings.SettingsDirectoryResolver>();
+            container.RegisterInstance<LiteRecorderCommon.DestinationPicker.IEntitlementsProvider>(null);
             DependencyInjection.RegisterStartServices(container);
             return container;
         }
