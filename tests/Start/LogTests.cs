@@ -66,7 +66,9 @@ namespace LiteRecorder.Tests.Start
         public void LoggerWritesTheCategoriesOfItsMaskToTheConfiguredFile()
         {
             var settings = new FakeSettings();
-            var path = Path.Combine(Path.GetTempPath(), "start-log-" + Guid.NewGuid() + ".log");
+            // The log's folder does not exist yet: the logger makes it.
+            var dir = Path.Combine(Path.GetTempPath(), "start-log-" + Guid.NewGuid());
+            var path = Path.Combine(dir, "capture.log");
             settings.Set(Setting.LogFilePath, path);
             settings.Set(Setting.LogCategories, LogCategory.Error);
             var logger = new FileLogger(settings, new FileWrapper());
@@ -84,7 +86,7 @@ namespace LiteRecorder.Tests.Start
             }
             finally
             {
-                File.Delete(path);
+                Directory.Delete(dir, true);
             }
         }
     }

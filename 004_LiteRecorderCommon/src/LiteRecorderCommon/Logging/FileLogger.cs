@@ -60,6 +60,7 @@ namespace LiteRecorderCommon.Logging
                 {
                     // If an append throws, the lines stay queued and are tried again with the next
                     // message.
+                    System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(filePath));
                     _pendingLines.ForEach(line => _file.AppendAllText(filePath, line));
                     _pendingLines.Clear();
                 }

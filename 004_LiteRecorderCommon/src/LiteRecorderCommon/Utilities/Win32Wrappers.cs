@@ -281,15 +281,21 @@ namespace LiteRecorderCommon.Utilities
 	{
 		public bool TrySetImage(BitmapSource image)
 		{
-			var result = false;
+			// Up to 5 attempts, 0.1 second apart, as for text.
+			for (int attempt = 1; ; attempt++)
 			try
 			{
 				System.Windows.Clipboard.SetImage(image);
-				result = true;
+				return true;
 			}
-			catch (ExternalException) {}
-
-			return result;
+			catch (ExternalException) when (attempt < 5)
+			{
+				System.Threading.Thread.Sleep(100);
+			}
+			catch (ExternalException)
+			{
+				return false;
+			}
 		}
 
 		public bool TrySetText(string text)

@@ -589,6 +589,7 @@ namespace LiteRecorderCommon.VideoRecorder
 
             if (buttonClicked == DialogResult.Confirm)
             {
+                _canStop = false;
                 _recording.Cancel();
             }
             else
@@ -612,6 +613,7 @@ namespace LiteRecorderCommon.VideoRecorder
 
             if (buttonClicked == DialogResult.Confirm)
             {
+                _canStop = false;
                 _recording.Restart();
             }
             else
