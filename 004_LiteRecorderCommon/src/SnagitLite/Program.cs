@@ -61,6 +61,13 @@ namespace SnagitLite
                 container.RegisterType<IUIFactory, UIFactory>(new ContainerControlledLifetimeManager());
                 container.RegisterType<IRedirectUrls, RedirectUrls>();
                 container.RegisterType<IDesktopCapturer, DesktopCapturer>();
+                // A second launch hands its arguments to the running instance and ends before the
+                // app is built (building it would, for one, start a new telemetry log).
+                var singleInstance = container.Resolve<ISingleInstance>();
+                if (!singleInstance.IsFirstInstance() && singleInstance.ForwardParamsToRunningInstance())
+                {
+                    return;
+                }
                 container.Resolve<IAppStartup>().Run();
             }
         }

@@ -8,14 +8,14 @@ using SnagitLite.Telemetry;
 namespace SnagitLite.Startup
 {
     /// <summary>
-    /// The normal start. A second launch hands its arguments to the running instance and ends.
-    /// The first builds the capture window's controller, and with it the tray icon, before the
-    /// application runs; once it runs, the hotkey is registered before the window looks for it.
+    /// The normal start of the first instance (Program.Main hands a second launch's arguments to
+    /// the running instance before anything is built). It builds the capture window's controller,
+    /// and with it the tray icon, before the application runs; once it runs, the hotkey is
+    /// registered before the window looks for it.
     /// </summary>
     public class AppStartup : IAppStartup
     {
         private readonly ISnagitLiteApp _app;
-        private readonly ISingleInstance _singleInstance;
         private readonly IStartupParams _startupParams;
         private readonly ITelemetry _telemetry;
         private readonly ICaptureActivator _captureActivator;
@@ -30,12 +30,11 @@ namespace SnagitLite.Startup
         /// <summary>
         /// The app comes first, so that the application exists before the main UI is built.
         /// </summary>
-        public AppStartup(ISnagitLiteApp app, ISingleInstance singleInstance, IStartupParams startupParams,
+        public AppStartup(ISnagitLiteApp app, IStartupParams startupParams,
             ITelemetry telemetry, ICaptureActivator captureActivator, ISignInManager signInManager, KnowmiaUploader knowmiaUploader,
             IFileRecovery fileRecovery, IAppUpdater appUpdater, INotifyIcon notifyIcon, Func<IMainUI> createMainUI)
         {
             _app = app;
-            _singleInstance = singleInstance;
             _startupParams = startupParams;
             _telemetry = telemetry;
             _captureActivator = captureActivator;
@@ -49,11 +48,6 @@ namespace SnagitLite.Startup
 
         public void Run()
         {
-            if (!_singleInstance.IsFirstInstance() && _singleInstance.ForwardParamsToRunningInstance())
-            {
-                return;
-            }
-
             _app.InitializeComponent();
             _mainUI = _createMainUI();
             _app.AppStartup += OnAppStartup;
