@@ -207,7 +207,7 @@ namespace ImageAnnotation
 
         /// <summary>
         /// A press on an annotation selects it and starts moving it; elsewhere it starts a new object
-        /// of the current tool (the Select tool only clears the selection).
+        /// of the current tool (a tool that draws nothing only clears the selection).
         /// </summary>
         void OnMouseDown(object sender, MouseButtonEventArgs e)
         {

@@ -6,12 +6,11 @@ using Microsoft.FSharp.Core;
 namespace ImageAnnotation
 {
     /// <summary>
-    /// The tool the canvas draws with. Select only picks and moves objects; Crop belongs to the crop
-    /// frame, which the canvas does not create.
+    /// The tool the canvas draws with. Crop belongs to the crop frame, which the canvas does not
+    /// create.
     /// </summary>
     public enum ToolMode
     {
-        Select,
         Arrow,
         Shape,
         Highlight,

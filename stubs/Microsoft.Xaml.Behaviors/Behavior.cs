@@ -1,6 +1,6 @@
 // Stand-in for the outside libraries Microsoft.Xaml.Behaviors.Wpf and System.Windows.Interactivity
-// (Blend SDK): behaviours attached to an element through Interaction.Behaviors in XAML, and the
-// event triggers of Interaction.Triggers. Both XAML namespaces map here.
+// (Blend SDK): behaviours attached to an element through Interaction.Behaviors in XAML. Both XAML
+// namespaces map here.
 using System;
 using System.Windows;
 using System.Windows.Markup;
@@ -87,8 +87,10 @@ namespace Microsoft.Xaml.Behaviors
 
     public static class Interaction
     {
+        // Not named "Behaviors": XAML would then read the property itself (null at first) instead of
+        // calling GetBehaviors, which makes the collection.
         static readonly DependencyProperty BehaviorsProperty = DependencyProperty.RegisterAttached(
-            "ShadowBehaviors", typeof(BehaviorCollection), typeof(Interaction), new PropertyMetadata(null));
+            "BehaviorsStore", typeof(BehaviorCollection), typeof(Interaction), new PropertyMetadata(null));
 
         /// <summary>The element's behaviours, created on first use (XAML adds to this collection).</summary>
         public static BehaviorCollection GetBehaviors(DependencyObject obj)
@@ -101,21 +103,6 @@ namespace Microsoft.Xaml.Behaviors
                 behaviors.AttachAll(obj);
             }
             return behaviors;
-        }
-
-        static readonly DependencyProperty TriggersProperty = DependencyProperty.RegisterAttached(
-            "ShadowTriggers", typeof(System.Windows.Interactivity.TriggerCollection), typeof(Interaction), new PropertyMetadata(null));
-
-        /// <summary>The element's event triggers (System.Windows.Interactivity), created on first use.</summary>
-        public static System.Windows.Interactivity.TriggerCollection GetTriggers(DependencyObject obj)
-        {
-            var triggers = (System.Windows.Interactivity.TriggerCollection)obj.GetValue(TriggersProperty);
-            if (triggers == null)
-            {
-                triggers = new System.Windows.Interactivity.TriggerCollection { Owner = obj };
-                obj.SetValue(TriggersProperty, triggers);
-            }
-            return triggers;
         }
     }
 }

@@ -22,18 +22,12 @@ namespace Squirrel
     {
         static readonly Regex Line = new Regex(@"^(?<sha>[0-9A-Fa-f]+)\s+(?<file>\S+?-(?<version>\d+(\.\d+){1,3})(-full|-delta)?\.nupkg)\s+(?<size>\d+)$");
 
-        ReleaseEntry(string sha1, string filename, Version version, long filesize)
+        ReleaseEntry(Version version)
         {
-            SHA1 = sha1;
-            Filename = filename;
             Version = version;
-            Filesize = filesize;
         }
 
-        public string SHA1 { get; }
-        public string Filename { get; }
         public Version Version { get; }
-        public long Filesize { get; }
 
         /// <summary>The entry of a RELEASES line, or null for a line that is not one.</summary>
         internal static ReleaseEntry Parse(string line)
@@ -41,8 +35,7 @@ namespace Squirrel
             var match = Line.Match(line.Trim());
             if (!match.Success)
                 return null;
-            return new ReleaseEntry(match.Groups["sha"].Value, match.Groups["file"].Value,
-                Version.Parse(match.Groups["version"].Value), long.Parse(match.Groups["size"].Value));
+            return new ReleaseEntry(Version.Parse(match.Groups["version"].Value));
         }
     }
 

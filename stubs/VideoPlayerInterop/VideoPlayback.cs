@@ -32,7 +32,7 @@ namespace VideoPlayerInterop
 		public bool IsPlaying => _clock.IsRunning;
 
 		/// <summary>The level last set, from 0 to 1.</summary>
-		public double Volume { get; private set; } = 1.0;
+		double _volume = 1.0;
 
 		/// <summary>Nothing is rendered, so the window is not used.</summary>
 		public void Initialize(IntPtr hwnd)
@@ -83,7 +83,10 @@ namespace VideoPlayerInterop
 		{
 			if (!IsPlaying)
 				return;
-			_position = GetPosition();
+			var position = GetPosition();
+			if (!IsPlaying)
+				return;
+			_position = position;
 			_clock.Reset();
 			IsPlayingChanged?.Invoke(this, EventArgs.Empty);
 		}
@@ -97,7 +100,17 @@ namespace VideoPlayerInterop
 
 		public long GetLength() => _length;
 
-		public long GetPosition() => IsPlaying ? Math.Min(_position + _clock.Elapsed.Ticks, _length) : _position;
+		/// <summary>Playing stops at the end of the file.</summary>
+		public long GetPosition()
+		{
+			if (IsPlaying && _position + _clock.Elapsed.Ticks >= _length)
+			{
+				_position = _length;
+				_clock.Reset();
+				IsPlayingChanged?.Invoke(this, EventArgs.Empty);
+			}
+			return IsPlaying ? _position + _clock.Elapsed.Ticks : _position;
+		}
 
 		public void SetPosition(long position)
 		{
@@ -109,7 +122,7 @@ namespace VideoPlayerInterop
 
 		public void SetVolume(double volume)
 		{
-			Volume = volume;
+			_volume = volume;
 		}
 
 		/// <summary>
