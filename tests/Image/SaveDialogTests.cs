@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using LiteRecorderCommon.Utilities;
@@ -34,21 +33,13 @@ namespace LiteRecorder.Tests.Image
             }
         }
 
-        class Settings : ISettings
-        {
-            public readonly Dictionary<Setting, object> Values = new Dictionary<Setting, object>();
-            public T Get<T>(Setting setting) => Values.TryGetValue(setting, out var v) ? (T)v : default(T);
-            public void Set<T>(Setting setting, T value) => Values[setting] = value;
-            public event System.EventHandler<SettingChangedEventArgs> SettingChanged { add { } remove { } }
-        }
-
         static readonly string Pictures = Path.Combine(Path.GetTempPath(), "Pictures");
         static readonly string Shots = Path.Combine(Path.GetTempPath(), "Shots");
 
         [Fact]
         public void SaveDialogOpensInTheLastFolderAndRemembersTheChosenOne()
         {
-            var settings = new Settings();
+            var settings = new MemorySettings();
             settings.Values[Setting.DefaultSaveDirectory] = Pictures;
             var dialog = new Dialog { Answer = DialogResult.OK, Chosen = Path.Combine(Shots, "bug.png") };
             var picker = new FilePicker(() => dialog, settings);
@@ -65,7 +56,7 @@ namespace LiteRecorder.Tests.Image
         [Fact]
         public void CancelledSaveDialogGivesNoPathAndKeepsTheFolder()
         {
-            var settings = new Settings();
+            var settings = new MemorySettings();
             settings.Values[Setting.DefaultSaveDirectory] = Pictures;
             var dialog = new Dialog { Answer = DialogResult.Cancel, Chosen = Path.Combine(Shots, "bug.png") };
             var picker = new FilePicker(() => dialog, settings);

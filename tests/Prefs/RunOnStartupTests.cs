@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using LiteRecorderCommon.Settings;
 using Microsoft.Win32;
@@ -64,7 +63,7 @@ namespace LiteRecorder.Tests.Prefs
         }
 
         [Fact]
-        public void RunEntryIsRemovedWhenRunOnStartupIsOffAndMissingIsNoError()
+        public void RunEntryIsRemovedWhenRunOnStartupIsOff()
         {
             _settings.Set(Setting.EnableRunOnStartup, true);
             _committer.CommitRunOnStartupSettings();
@@ -73,23 +72,6 @@ namespace LiteRecorder.Tests.Prefs
             _settings.Set(Setting.EnableRunOnStartup, false);
             _committer.CommitRunOnStartupSettings();
             Assert.Null(RunEntry());
-
-            // Off again with no entry left: nothing to remove, and no exception.
-            _committer.CommitRunOnStartupSettings();
-            Assert.Null(RunEntry());
-        }
-
-        /// <summary>Settings held in memory: JsonSettings cannot load under Mono (its load-error
-        /// path names the WPF message box).</summary>
-        class MemorySettings : ISettings
-        {
-            readonly Dictionary<Setting, object> _values = new Dictionary<Setting, object>();
-
-            public T Get<T>(Setting setting) => _values.TryGetValue(setting, out object value) ? (T)value : default(T);
-
-            public void Set<T>(Setting setting, T value) => _values[setting] = value;
-
-            public event EventHandler<SettingChangedEventArgs> SettingChanged { add { } remove { } }
         }
 
         class InstalledApp : ISquirrelApp

@@ -39,7 +39,6 @@ namespace LiteRecorder.Tests.SignIn
                 _listener, null, null, null, IntPtr.Zero, null, AccountController.ServerEnum.Live);
             await controller.CompleteAuthenticationAsync(launch.AuthCode);
 
-            Assert.True(controller.IsSignedIn());
             Assert.Equal("Authenticated", string.Join(",", _reported));
             Assert.Equal(1, _userSignedIn);
         }

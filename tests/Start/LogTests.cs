@@ -36,7 +36,7 @@ namespace LiteRecorder.Tests.Start
         [Fact]
         public void TelemetryIsKeptOnlyWhileOptedIn()
         {
-            var settings = new FakeSettings();
+            var settings = new MemorySettings();
             var file = new MemoryFile();
             var telemetry = new FileLoggingTelemetry(settings, file);
             telemetry.TrackEvent(TelemetryEvent.DesktopLaunch);
@@ -65,7 +65,7 @@ namespace LiteRecorder.Tests.Start
         [Fact]
         public void LoggerWritesTheCategoriesOfItsMaskToTheConfiguredFile()
         {
-            var settings = new FakeSettings();
+            var settings = new MemorySettings();
             // The log's folder does not exist yet: the logger makes it.
             var dir = Path.Combine(Path.GetTempPath(), "start-log-" + Guid.NewGuid());
             var path = Path.Combine(dir, "capture.log");

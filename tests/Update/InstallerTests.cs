@@ -1,6 +1,8 @@
-using System;
+using LiteRecorderCommon;
 using Microsoft.Win32;
+using SnagitLite;
 using SnagitLite.Installer;
+using SnagitLite.Settings;
 using SnagitLite.Utilities;
 using Unity;
 using Xunit;
@@ -10,27 +12,20 @@ namespace LiteRecorder.Tests.Update
     public class InstallerTests
     {
         [Fact]
-        public void InstallerHooksReachTheirHandlersAndFirstRunStartsNormally()
-        {
-            Version installed = null, updated = null;
-            bool firstRun = false;
-            new SquirrelApp(new[] { "--squirrel-install", "1.2.0" }).HandleEvents(v => installed = v, v => updated = v);
-            Assert.Equal(new Version(1, 2, 0), installed);
-            Assert.Null(updated);
-
-            new SquirrelApp(new[] { "--squirrel-firstrun" }).HandleEvents(v => installed = null, onFirstRun: () => firstRun = true);
-            Assert.True(firstRun);
-            Assert.NotNull(installed);
-            Assert.False(SquirrelApp.IsInstallerEvent(new[] { "--squirrel-firstrun" }));
-            Assert.True(SquirrelApp.IsInstallerEvent(new[] { "--squirrel-uninstall", "1.2.0" }));
-        }
-
-        [Fact]
         public void TheProtocolStartsTheExeWithTheLinkUntilItIsRemoved()
         {
+            // The first run after install starts the app normally; uninstall fills the installer's container.
+            var uninstall = new[] { "--squirrel-uninstall", "1.2.0" };
+            Assert.False(SquirrelApp.IsInstallerEvent(new[] { "--squirrel-firstrun" }));
+            Assert.True(SquirrelApp.IsInstallerEvent(uninstall));
             using (var container = new UnityContainer())
             {
                 DependencyInjection.RegisterInstallerDependencies(container);
+                container.RegisterInstance<ISquirrelApp>(new SquirrelApp(uninstall));
+                // The message box and JsonSettings (through its own message box) name WPF types: not under Mono.
+                container.RegisterInstance<IAppConfig>(null);
+                container.RegisterInstance<IMessageBox>(null);
+                container.RegisterInstance<ISettings>(new MemorySettings());
                 var protocol = container.Resolve<IUriProtocolSetup>();
                 string exe = container.Resolve<ISquirrelApp>().ExePath;
 
@@ -44,7 +39,7 @@ namespace LiteRecorder.Tests.Update
                 }
                 Assert.True(protocol.IsHookedUp());
 
-                protocol.Unhook();
+                container.Resolve<IAppInstaller>().HandleInstallerEvents();
                 Assert.Null(Registry.CurrentUser.OpenSubKey(@"Software\Classes\tsc-recorder"));
             }
         }

@@ -1,4 +1,3 @@
-using System;
 using System.Reflection;
 using System.Threading.Tasks;
 using LiteRecorderCommon.Utilities;
@@ -21,10 +20,8 @@ namespace LiteRecorder.Tests.Update
         {
             using (var server = new RedirectServer())
             {
-                var settings = new FakeSettings();
-                var resolver = (IRedirectResolver)Activator.CreateInstance(
-                    typeof(IRedirectResolver).Assembly.GetType("SnagitLite.Utilities.RedirectResolver"));
-                var updater = new AppUpdater<UpdateManager>(settings, resolver, new FakeRedirects(server.Root), null, null,
+                var settings = new MemorySettings();
+                var updater = new AppUpdater<UpdateManager>(settings, new RedirectResolver(), new FakeRedirects(server.Root), null, null,
                     null, new FakeTimer(), null, new OSChecker(new Windows10()), url => new UpdateManager(url, null, null, null));
                 MethodInfo updateUrl = updater.GetType().GetMethod("GetUpdateUrl", BindingFlags.NonPublic | BindingFlags.Instance);
 

@@ -1,20 +1,10 @@
 using System;
-using System.Collections.Generic;
 using LiteRecorderCommon.Utilities;
 using LiteRecorderCommon.Utilities.Redirects;
-using SnagitLite.Settings;
 using VideoPlayerControls;
 
 namespace LiteRecorder.Tests.Update
 {
-    class FakeSettings : ISettings
-    {
-        public readonly Dictionary<Setting, object> Values = new Dictionary<Setting, object> { { Setting.UpdateCheckInterval, 1440 } };
-        public T Get<T>(Setting setting) => Values.TryGetValue(setting, out var value) ? (T)value : default(T);
-        public void Set<T>(Setting setting, T value) => Values[setting] = value;
-        public event EventHandler<SettingChangedEventArgs> SettingChanged { add { } remove { } }
-    }
-
     class FakeTimer : ITimer
     {
         public TimeSpan Interval { get; set; }

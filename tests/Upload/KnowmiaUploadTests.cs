@@ -28,13 +28,13 @@ namespace LiteRecorder.Tests.Upload
                 var team = new Location { Id = "team-7", DisplayName = "Team" };
                 Assert.Equal(team, rig.Settings.Get<Location>(Setting.UploadLocation));
 
-                // The entitlement server grants no location: the upload is refused.
+                // This test's entitlement source grants no location yet: the upload is refused.
                 await rig.UploadAsync<KnowmiaUploader>(path);
                 Assert.False(Assert.Single(rig.Completions).Success);
                 Assert.Empty(rig.UploadedFiles);
 
                 // This test's own entitlement source grants the location.
-                rig.Entitlements.Locations.Add(team);
+                rig.Entitlements.Granted.Add(team);
                 rig.Completions.Clear();
                 await rig.UploadAsync<KnowmiaUploader>(path);
 

@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Knowmia.Uploader;
 using LiteRecorderCommon.DestinationPicker;
 using LiteRecorderCommon.Settings;
 using LiteRecorderCommon.SignIn;
 using LiteRecorderCommon.Upload;
 using LiteRecorderCommon.Upload.Knowmia;
-using LiteRecorderCommon.Upload.Screencast;
-using SnagitLite.Settings;
 using SnagitLite.Startup;
 using TechSmith.ExtensibilityFramework;
 using TechSmith.ExtensibilityFramework.Plugins;
@@ -20,17 +17,18 @@ using Unity.Lifetime;
 namespace LiteRecorder.Tests.Upload
 {
     /// <summary>
-    /// The upload classes joined as the app's DependencyInjection joins them (that method names WPF
-    /// types, so it cannot run under Mono): one PluginContext for both plugin contexts, the output
-    /// providers and the two uploaders shared. The outside world is replaced: the settings folder is
-    /// a temporary one, settings live in memory, the account is signed in.
+    /// The upload classes joined as the app's DependencyInjection joins them: its start services,
+    /// with the services of Initialize (which names WPF types, so it cannot run under Mono) that
+    /// they need: one context provider over this container, the plugin context and the Knowmia
+    /// output provider. The outside world is replaced: the settings folder is a temporary one,
+    /// settings live in memory, the account is signed in.
     /// </summary>
     sealed class UploadRig : IDisposable
     {
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "upload-" + Guid.NewGuid().ToString("N"));
-        public readonly UnityContainer Container = new UnityContainer();
+        public readonly UnityContainer Container;
         public readonly MemorySettings Settings = new MemorySettings();
-        public readonly Grant Entitlements = new Grant();
+        public readonly FakeEntitlements Entitlements = new FakeEntitlements();
         public readonly List<UploadCompleteEventArgs> Completions = new List<UploadCompleteEventArgs>();
         public readonly List<int> Progress = new List<int>();
         readonly HashSet<IUploader> _listened = new HashSet<IUploader>();
@@ -39,26 +37,18 @@ namespace LiteRecorder.Tests.Upload
         public UploadRig(params string[] launchArgs)
         {
             Directory.CreateDirectory(Folder);
-            var c = Container;
-            var signIn = new SignedInAccount();
+            var c = Container = StartContainer.Build(Settings);
+            var signIn = new FakeSignIn();
             c.RegisterInstance<ISettingsDirectoryResolver>(new FolderResolver(Folder));
-            c.RegisterInstance<ISettings>(Settings);
             c.RegisterInstance<ISignInManager>(signIn);
-            c.RegisterInstance<IStartupParams>(new StartupParams(new LaunchArgs(launchArgs)));
-            c.RegisterFactory<SnagitLite.ISnagitLiteApp>(_ => null);
-            c.RegisterFactory<LiteRecorderCommon.IMessageBox>(_ => null);
+            c.RegisterInstance<ICommandLineParamsSource>(new CommandLineParamsSource(launchArgs));
             // The entitlement server's stand-in refuses every account; this test source grants what
             // a test adds to it.
             c.RegisterInstance<IEntitlementsProvider>(new EntitlementsProvider(signIn, Entitlements));
 
             c.RegisterInstance<IAppContextProvider>(new DependencyContainerContextProvider(c));
-            c.RegisterType<PluginContext>(new ContainerControlledLifetimeManager());
             c.RegisterType<IPluginContext, PluginContext>();
-            c.RegisterType<ICapturePluginContext, PluginContext>();
-            c.RegisterType<IScreencastOutputProvider, ScreencastOutputProvider>(new ContainerControlledLifetimeManager());
             c.RegisterType<IKnowmiaOutputProvider, KnowmiaOutputProvider>(new ContainerControlledLifetimeManager());
-            c.RegisterType<ScreencastUploader>(new ContainerControlledLifetimeManager());
-            c.RegisterType<KnowmiaUploader>(new ContainerControlledLifetimeManager());
         }
 
         public string Uploads => Path.Combine(Folder, "Uploads");
@@ -105,38 +95,5 @@ namespace LiteRecorder.Tests.Upload
         readonly string _folder;
         public FolderResolver(string folder) { _folder = folder; }
         public string Resolve() => _folder;
-    }
-
-    sealed class LaunchArgs : ICommandLineParamsSource
-    {
-        public LaunchArgs(string[] args) { Parameters = args; }
-        public string[] Parameters { get; }
-    }
-
-    sealed class MemorySettings : ISettings
-    {
-        readonly Dictionary<Setting, object> _values = new Dictionary<Setting, object>();
-        public T Get<T>(Setting setting) => _values.TryGetValue(setting, out var v) ? (T)v : default(T);
-        public void Set<T>(Setting setting, T value) { _values[setting] = value; SettingChanged?.Invoke(this, new SettingChangedEventArgs(setting)); }
-        public event EventHandler<SettingChangedEventArgs> SettingChanged;
-    }
-
-    sealed class Grant : IEntitlementSource
-    {
-        public readonly List<Location> Locations = new List<Location>();
-        public List<Location> EntitledLocations(string accessToken) => Locations.ToList();
-    }
-
-    sealed class SignedInAccount : ISignInManager
-    {
-        public Task<SignInResult> StartSignInAsync(bool forceReload, System.Threading.CancellationToken cancellationToken) => throw new NotSupportedException();
-        public Task<SignInStatus> TryRestoreSavedToken() => Task.FromResult(Status);
-        public void SignOut() { }
-        public string UserName => "user";
-        public string UserEmail => "user@localhost";
-        public event EventHandler ExternalInteractionCompleted { add { } remove { } }
-        public SignInStatus Status => SignInStatus.SignedIn;
-        public OAuthAuthenticationInfo GetAuthenticationInfo() => null;
-        public string GetAccessToken() => "token";
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows;
-using LiteRecorderCommon.Upload;
 using LiteRecorderCommon.Utilities;
 using LiteRecorderCommon.VideoRecorder;
 using RecorderUI;
@@ -108,19 +107,20 @@ namespace LiteRecorder.Tests.Video
                 var controller = new VideoPreviewController(() => preview, () => upload, new FileWrapper());
 
                 // Upload later and Delete come back without an upload (the preview state deletes).
-                preview.Answer = PreviewResult.DeferUpload;
+                preview.Answers.Enqueue(PreviewResult.DeferUpload);
                 Assert.Equal(PreviewResult.DeferUpload, Done(controller.ShowVideoPreviewAsync(path)));
-                preview.Answer = PreviewResult.Cancel;
+                preview.Answers.Enqueue(PreviewResult.Cancel);
                 Assert.Equal(PreviewResult.Cancel, Done(controller.ShowVideoPreviewAsync(path)));
                 Assert.Equal(0, upload.Calls);
                 Assert.True(File.Exists(path));
 
                 // An upload later chosen while uploading keeps the file queued.
-                preview.Answer = PreviewResult.Upload;
+                preview.Answers.Enqueue(PreviewResult.Upload);
                 upload.Status = UploadStatus.UploadLater;
                 Assert.Equal(PreviewResult.DeferUpload, Done(controller.ShowVideoPreviewAsync(path)));
                 Assert.True(File.Exists(path));
 
+                preview.Answers.Enqueue(PreviewResult.Upload);
                 upload.Status = UploadStatus.Succeeded;
                 Assert.Equal(PreviewResult.Upload, Done(controller.ShowVideoPreviewAsync(path)));
                 Assert.Equal(path, upload.Uploaded);
@@ -162,26 +162,6 @@ namespace LiteRecorder.Tests.Video
             readonly Rect _rect;
             public FakeScreen(Rect rect) => _rect = rect;
             public Rect GetRect() => _rect;
-        }
-
-        class FakePreview : IRecordingPreviewState
-        {
-            public PreviewResult Answer;
-            public Task<PreviewResult> ShowPreviewAsync(IVideoCapture media, RecordingPreviewOptions options) => Task.FromResult(Answer);
-        }
-
-        class FakeUpload : IUploadingState
-        {
-            public UploadStatus Status;
-            public int Calls;
-            public string Uploaded;
-
-            public Task<UploadResultInfo> DoUploadAsync(ICapture media, UploadCompleteButtons completeButtons)
-            {
-                Calls++;
-                Uploaded = media.FilePath;
-                return Task.FromResult(new UploadResultInfo { Status = Status });
-            }
         }
     }
 }

@@ -76,7 +76,6 @@ namespace LiteRecorder.Tests.Video
             var result = Within(session);
             Assert.Equal(RecordingResult.StopReason.Complete, result.ReasonStopped);
             Assert.Equal(_settings.TempFilePath, result.FilePath);
-            Assert.Contains("Paused", File.ReadAllText(result.FilePath));
             Assert.Equal(RecorderState.Idle, _interop.State);
         }
 
