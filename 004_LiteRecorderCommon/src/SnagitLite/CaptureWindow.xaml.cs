@@ -22,24 +22,14 @@ namespace SnagitLite
 
         /// <summary>
         /// A key pressed in the hotkey box, with the modifiers held, becomes the capture hotkey.
-        /// Modifier keys alone wait for the key they modify; Tab moves on.
         /// </summary>
         private void HotKeyInputBox_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            Key key = e.Key == Key.System ? e.SystemKey : e.Key;
-            if (key == Key.Tab)
+            var gesture = Utilities.HotKeyInput.Gesture(e);
+            if (gesture != null)
             {
-                return;
+                (DataContext as CaptureWindowViewModel)?.SetHotkeyCommand?.Execute(gesture);
             }
-
-            e.Handled = true;
-            if (key == Key.LeftCtrl || key == Key.RightCtrl || key == Key.LeftAlt || key == Key.RightAlt
-                || key == Key.LeftShift || key == Key.RightShift || key == Key.LWin || key == Key.RWin)
-            {
-                return;
-            }
-
-            (DataContext as CaptureWindowViewModel)?.SetHotkeyCommand?.Execute(Tuple.Create(key, Keyboard.Modifiers));
         }
 
         public Window GetWindow()

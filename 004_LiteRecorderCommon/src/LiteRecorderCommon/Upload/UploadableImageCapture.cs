@@ -1,5 +1,7 @@
 using System.IO;
 using System.Windows.Media.Imaging;
+using LiteRecorderCommon.Utilities;
+using SnagitLite.Utilities;
 using TechSmith.ExtensibilityFramework.Plugins;
 
 namespace LiteRecorderCommon.Upload
@@ -25,10 +27,8 @@ namespace LiteRecorderCommon.Upload
 
         public Stream CreateStream()
         {
-            var stream = new MemoryStream();
-            var encoder = new PngBitmapEncoder();
-            encoder.Frames.Add(BitmapFrame.Create(_image));
-            encoder.Save(stream);
+            // PngEncoder leaves the stream at the end of the data.
+            Stream stream = new PngEncoder(new FileWrapper()).CreateStream(_image);
             stream.Position = 0;
             return stream;
         }

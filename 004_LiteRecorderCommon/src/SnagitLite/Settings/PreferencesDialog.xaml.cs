@@ -17,28 +17,15 @@ namespace SnagitLite.Settings
         }
 
         /// <summary>
-        /// A key press in the hotkey box is handed to SetCaptureHotKeyCommand as the new gesture. A
-        /// modifier alone waits for its key; Tab and Escape without modifiers keep their usual
-        /// meaning.
+        /// A key press in the hotkey box is handed to SetCaptureHotKeyCommand as the new gesture.
         /// </summary>
         private void OnCaptureKeyDown(object sender, KeyEventArgs e)
         {
-            // With Alt held (and for F10) the pressed key arrives as Key.System.
-            Key key = e.Key == Key.System ? e.SystemKey : e.Key;
-            if ((key == Key.Tab || key == Key.Escape) && Keyboard.Modifiers == ModifierKeys.None)
+            var gesture = Utilities.HotKeyInput.Gesture(e);
+            if (gesture != null)
             {
-                return;
+                ((PreferencesDialogViewModel)DataContext).SetCaptureHotKeyCommand.Execute(gesture);
             }
-
-            e.Handled = true;
-            switch (key)
-            {
-                case Key.LeftCtrl: case Key.RightCtrl: case Key.LeftShift: case Key.RightShift:
-                case Key.LeftAlt: case Key.RightAlt: case Key.LWin: case Key.RWin:
-                    return;
-            }
-
-            ((PreferencesDialogViewModel)DataContext).SetCaptureHotKeyCommand.Execute(Tuple.Create(key, Keyboard.Modifiers));
         }
 
         /// <summary>
