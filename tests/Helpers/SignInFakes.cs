@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using Entitlements;
 using Knowmia.Uploader;
-using LiteRecorderCommon.DestinationPicker;
 using LiteRecorderCommon.SignIn;
 using TechSmith.ExtensibilityFramework.Plugins;
 

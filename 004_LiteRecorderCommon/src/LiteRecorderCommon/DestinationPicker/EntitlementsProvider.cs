@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Entitlements;
 using Knowmia.Uploader;
 using LiteRecorderCommon.SignIn;
 using Unity;

@@ -4,14 +4,14 @@
 using System.Collections.Generic;
 using Knowmia.Uploader;
 
-namespace LiteRecorderCommon.DestinationPicker
+namespace Entitlements
 {
     public interface IEntitlementSource
     {
         List<Location> EntitledLocations(string accessToken);
     }
 
-    internal class EntitlementServer : IEntitlementSource
+    public class EntitlementServer : IEntitlementSource
     {
         public List<Location> EntitledLocations(string accessToken) => new List<Location>();
     }
