@@ -56,7 +56,8 @@ namespace LiteRecorderCommon
 				recordingWindow.Closed -= WindowClosed;
 				hudWindow.Closing -= WindowClosed;
 				// Cleared so commands or closes arriving after the choice are ignored by the
-				// null-conditional SetResult calls.
+				// null-conditional calls. A close raised before this runs (the overlay closing its
+				// HUD, then itself) finds the choice made and does nothing: TrySetResult.
 				_taskSource = null;
 
 				// Stores the edited area back into the settings whatever the choice, including
@@ -95,7 +96,7 @@ namespace LiteRecorderCommon
 
 			private void WindowClosed(object s, System.EventArgs e)
 			{
-				_taskSource?.SetResult(ChoiceResult.Cancel);
+				_taskSource?.TrySetResult(ChoiceResult.Cancel);
 			}
 		}
 	}
