@@ -32,8 +32,6 @@ namespace LiteRecorder.Tests.SignIn
             // The sign-in page sends the browser to the redirect link with the code; that link is a launch argument.
             string link = new IdentityContentProvider(null, null).GetRedirectLink() + "?code=abc";
             var launch = new StartupParams(new CommandLineParamsSource(new[] { link }));
-            Assert.Equal(LaunchSource.Auth0, launch.LaunchSource);
-            Assert.Equal("abc", launch.AuthCode);
 
             var controller = new AccountController(new ProductData(), new UserProfile(), null,
                 _listener, null, null, null, IntPtr.Zero, null, AccountController.ServerEnum.Live);

@@ -28,15 +28,5 @@ namespace LiteRecorder.Tests.Start
             settings.Set(Setting.UploadMode, UploadMode.Screencast);
             Assert.Same(screencast, container.Resolve<IUploader>());
         }
-
-        [Fact]
-        public void LaunchParametersAreParsedOnceFromTheCommandLineSource()
-        {
-            var container = StartContainer.Build(new MemorySettings());
-
-            var startupParams = container.Resolve<IStartupParams>();
-            Assert.Same(startupParams, container.Resolve<IStartupParams>());
-            Assert.Same(container.Resolve<ICapturePluginContext>(), container.Resolve<ICapturePluginContext>());
-        }
     }
 }

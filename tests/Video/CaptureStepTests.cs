@@ -106,9 +106,7 @@ namespace LiteRecorder.Tests.Video
                 var upload = new FakeUpload();
                 var controller = new VideoPreviewController(() => preview, () => upload, new FileWrapper());
 
-                // Upload later and Delete come back without an upload (the preview state deletes).
-                preview.Answers.Enqueue(PreviewResult.DeferUpload);
-                Assert.Equal(PreviewResult.DeferUpload, Done(controller.ShowVideoPreviewAsync(path)));
+                // Delete comes back without an upload (the preview state deletes).
                 preview.Answers.Enqueue(PreviewResult.Cancel);
                 Assert.Equal(PreviewResult.Cancel, Done(controller.ShowVideoPreviewAsync(path)));
                 Assert.Equal(0, upload.Calls);

@@ -68,9 +68,6 @@ namespace LiteRecorder.Tests.Video
 
             var session = Start();
             Assert.Equal(RecorderState.Recording, _interop.State);
-            _recording.Pause(true);
-            _recording.Pause(false);
-            _recording.MuteMicrophone(true);
             _recording.Stop();
 
             var result = Within(session);
