@@ -5,7 +5,8 @@ namespace VideoPlayerControls
 {
     /// <summary>
     /// Borderless, taskbar-less window owned by the parent, so it stays above the parent and
-    /// minimizes with it while covering the target element.
+    /// minimizes with it while covering the target element. The caller shows it, once its
+    /// transparency and content are set.
     /// </summary>
     public class FrameworkElementTrackingWindow : Window
     {
@@ -17,7 +18,6 @@ namespace VideoPlayerControls
             Owner = parent;
             ResizeMode = ResizeMode.NoResize;
             ShowInTaskbar = false;
-            Visibility = Visibility.Visible;
             WindowStyle = WindowStyle.None;
 
             _target = target;

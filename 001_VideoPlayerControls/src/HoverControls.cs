@@ -15,6 +15,7 @@ namespace VideoPlayerControls
     {
         private FrameworkElementTrackingWindow _childWindow;
         private HoverControlsContent _controls;
+        private Window _window;
 
         public static readonly DependencyProperty PlayerControlProperty =
             DependencyProperty.Register(nameof(PlayerControl), typeof(VideoPlayerControl), typeof(HoverControls));
@@ -37,6 +38,7 @@ namespace VideoPlayerControls
         public HoverControls()
         {
             Loaded += HoverControls_Loaded; ;
+            Unloaded += HoverControls_Unloaded;
         }
 
         private void HoverControls_Loaded(object sender, RoutedEventArgs e)
@@ -48,8 +50,9 @@ namespace VideoPlayerControls
 
             // track changes in the containing window to synch the control window
 
-            window.Activated += (s, a) => UpdateEnabled();
-            window.Deactivated += (s, a) => UpdateEnabled();
+            _window = window;
+            window.Activated += Window_ActivationChanged;
+            window.Deactivated += Window_ActivationChanged;
 
             // create the control elements
 
@@ -81,6 +84,23 @@ namespace VideoPlayerControls
 
             UpdateEnabled();
         }
+
+        /// <summary>
+        /// Closes the overlay and leaves the containing window, so a later load builds one overlay
+        /// again instead of a second.
+        /// </summary>
+        private void HoverControls_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (_window == null) return;
+
+            _window.Activated -= Window_ActivationChanged;
+            _window.Deactivated -= Window_ActivationChanged;
+            _window = null;
+            DependencyPropertyDescriptor.FromProperty(HoverControlsContent.IsVolumeOpenProperty, typeof(HoverControlsContent)).RemoveValueChanged(_controls, OnIsVolumeOpenChanged);
+            _childWindow.Close();
+        }
+
+        private void Window_ActivationChanged(object sender, EventArgs e) => UpdateEnabled();
 
         /// <summary>
         /// Runs UpdateVisible once after 25 ms; each call creates its own timer that stops itself
