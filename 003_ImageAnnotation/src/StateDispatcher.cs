@@ -6,6 +6,7 @@ namespace ImageAnnotation
   using System.Diagnostics;
   using System.Runtime.CompilerServices;
   using System.Runtime.InteropServices;
+  using System.Threading;
   using System.Threading.Tasks;
   using ImageAnnotation;
   using Microsoft.FSharp.Control;
@@ -341,8 +342,9 @@ namespace ImageAnnotation
         if (pending != null && GenericEqualityIntrinsic<Task<AnnotationState>>(pending.item, this.currentTaskSource.Task))
         {
           // Only the most recently started operation moves the dispatcher back to Idle. An earlier
-          // one passes its result on solely through its task.
-          this.@this.current = OperationState.NewIdle(newState);
+          // one passes its result on solely through its task. The swap is atomic, so a dispatch
+          // that starts on another thread after the comparison keeps its Pending.
+          Interlocked.CompareExchange(ref this.@this.current, OperationState.NewIdle(newState), pending);
           FSharpAsync<Unit> result = DefaultAsyncBuilder.Zero();
           computation = result;
         }
@@ -409,10 +411,49 @@ namespace ImageAnnotation
       public override FSharpAsync<Unit> Invoke(AnnotationState state)
       {
         // fn receives the result of the previous update, not a fresh read of current. A chain of
-        // dispatches therefore applies each function to its predecessor's output in order.
-        FSharpAsync<AnnotationState> computation = this.fn.Invoke(state);
+        // dispatches therefore applies each function to its predecessor's output in order. It is
+        // bound rather than called here, so an fn that throws fails inside the async.
+        FSharpAsync<AnnotationState> computation = DefaultAsyncBuilder.Bind<AnnotationState, AnnotationState>(DefaultAsyncBuilder.Return<AnnotationState>(state), this.fn);
         FSharpFunc<AnnotationState, FSharpAsync<Unit>> binder = new StateDispatcher.CompleteOperation(this.@this, this.currentTaskSource);
-        return AsyncPrimitives.MakeAsync<Unit>(new StateDispatcher.BindResult(computation, binder));
+        return DefaultAsyncBuilder.TryFinally<Unit>(AsyncPrimitives.MakeAsync<Unit>(new StateDispatcher.BindResult(computation, binder)), new StateDispatcher.KeepStartingState(this.@this, this.currentTaskSource, state));
+      }
+    }
+
+    /// <summary>
+    /// Runs when an update ends. If it failed or was cancelled before completing its task, the
+    /// state it started from stands: the dispatcher returns to Idle with it unless a later
+    /// dispatch has started, and the next queued update receives it. The failure still reaches
+    /// the caller of the dispatch.
+    /// </summary>
+    [Serializable]
+    internal sealed class KeepStartingState : FSharpFunc<Unit, Unit>
+    {
+      public Dispatcher @this;
+
+      public TaskCompletionSource<AnnotationState> currentTaskSource;
+
+      public AnnotationState state;
+
+      [DebuggerNonUserCode]
+      internal KeepStartingState(Dispatcher @this, TaskCompletionSource<AnnotationState> currentTaskSource, AnnotationState state)
+      {
+        this.@this = @this;
+        this.currentTaskSource = currentTaskSource;
+        this.state = state;
+      }
+
+      public override Unit Invoke(Unit unitVar)
+      {
+        if (!this.currentTaskSource.Task.IsCompleted)
+        {
+          OperationState.Pending pending = this.@this.current as OperationState.Pending;
+          if (pending != null && pending.item == this.currentTaskSource.Task)
+          {
+            Interlocked.CompareExchange(ref this.@this.current, OperationState.NewIdle(this.state), pending);
+          }
+          this.currentTaskSource.SetResult(this.state);
+        }
+        return null;
       }
     }
 

@@ -44,5 +44,25 @@ namespace LiteRecorder.Tests.ImageAnnotation
             Assert.True(SpinWait.SpinUntil(() => IsIdle(dispatcher), 5000));
             Assert.Equal(new[] { "first", "second" }, log);
         }
+
+        [Fact]
+        public void AFailedUpdateLeavesItsStartingStateToTheNext()
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            var dispatcher = new StateDispatcher.Dispatcher(null);
+            var failed = FSharpAsync.StartAsTask(dispatcher.Dispatch(FuncConvert.FromFunc<AnnotationState, AnnotationState>(s =>
+                throw new System.InvalidOperationException())), null, null);
+            Assert.Throws<System.AggregateException>(() => failed.Wait(5000));
+
+            var ran = false;
+            var next = FSharpAsync.StartAsTask(dispatcher.Dispatch(FuncConvert.FromFunc<AnnotationState, AnnotationState>(s =>
+            {
+                ran = true;
+                return s;
+            })), null, null);
+            Assert.True(next.Wait(5000));
+            Assert.True(ran);
+            Assert.True(IsIdle(dispatcher));
+        }
     }
 }

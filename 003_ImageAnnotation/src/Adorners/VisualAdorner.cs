@@ -63,16 +63,16 @@ namespace ImageAnnotation.Adorners
     }
 
     /// <summary>
-    /// The cursor follows the slope of the arrow. If head minus tail is positive in both axes, or
-    /// negative in both, the product is positive and the cursor is NE-SW; otherwise it is NW-SE,
-    /// which includes horizontal and vertical arrows.
+    /// The cursor follows the slope of the arrow. Screen y grows downward, so if head minus tail
+    /// is positive in one axis and negative in the other, the product is negative and the cursor
+    /// is NE-SW; otherwise it is NW-SE, which includes horizontal and vertical arrows.
     /// </summary>
     void updateCursor(Thumb thumb)
     {
       double dx = head.X - tail.X;
       double dy = head.Y - tail.Y;
 
-      if (dx * dy > 0)
+      if (dx * dy < 0)
       {
         thumb.Cursor = Cursors.SizeNESW;
       }
