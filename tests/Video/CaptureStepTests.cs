@@ -130,6 +130,21 @@ namespace LiteRecorder.Tests.Video
             }
         }
 
+        [Fact]
+        public void ACancelledDelayedActionDoesNotRunWithTheNextDelay()
+        {
+            var timer = new LiteRecorder.Tests.VideoPlayerControls.FakeTimer();
+            var delayed = new DelayedAction(timer);
+            var ran = "";
+            Assert.True(delayed.PerformActionAfterDelay(() => ran += "cancelled", TimeSpan.FromSeconds(1)));
+            delayed.CancelAction();
+
+            Assert.True(delayed.PerformActionAfterDelay(() => ran += "shown", TimeSpan.FromSeconds(1)));
+            timer.Fire();
+            Assert.Equal("shown", ran);
+            Assert.False(timer.IsEnabled);
+        }
+
         class FakeSelectionProvider : ISelectionProvider
         {
             public SelectionType Type;

@@ -131,8 +131,16 @@ namespace LiteRecorderCommon
                     return null;
                 }
 
-                return Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty,
-                    BitmapSizeOptions.FromEmptyOptions());
+                try
+                {
+                    return Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty,
+                        BitmapSizeOptions.FromEmptyOptions());
+                }
+                finally
+                {
+                    // The copy owns its pixels, so the GDI bitmap is released.
+                    NativeMethods.DeleteObject(hBitmap);
+                }
             }
 
             try

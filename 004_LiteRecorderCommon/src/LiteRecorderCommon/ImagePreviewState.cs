@@ -178,7 +178,7 @@ namespace LiteRecorderCommon
 						_pngEncoder.SaveAs(_media.Image, fileName);
 						success = true;
 					}
-					catch(System.IO.IOException ex)
+					catch(System.Exception ex) when (ex is System.IO.IOException || ex is System.UnauthorizedAccessException)
 					{
 						// Drops a trailing period, since the message is inserted into a resource
 						// string that supplies its own punctuation.

@@ -17,7 +17,7 @@ namespace LiteRecorderCommon
             // A missing file leaves the box empty instead of failing.
             if (File.Exists(_licenseFilePath))
             {
-                using (var fileStream = new FileStream(_licenseFilePath, FileMode.Open))
+                using (var fileStream = new FileStream(_licenseFilePath, FileMode.Open, FileAccess.Read))
                 {
                     EULABox.Selection.Load(fileStream, DataFormats.Text);
                 }

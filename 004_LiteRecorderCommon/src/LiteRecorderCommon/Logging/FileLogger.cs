@@ -58,11 +58,14 @@ namespace LiteRecorderCommon.Logging
             {
                 try
                 {
-                    // If an append throws, the lines stay queued and are tried again with the next
-                    // message.
+                    // If an append throws, the lines not yet written stay queued and are tried again
+                    // with the next message.
                     System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(filePath));
-                    _pendingLines.ForEach(line => _file.AppendAllText(filePath, line));
-                    _pendingLines.Clear();
+                    while (_pendingLines.Count > 0)
+                    {
+                        _file.AppendAllText(filePath, _pendingLines[0]);
+                        _pendingLines.RemoveAt(0);
+                    }
                 }
                 catch (Exception)
                 {

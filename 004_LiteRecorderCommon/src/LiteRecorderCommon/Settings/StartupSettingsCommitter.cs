@@ -21,7 +21,7 @@ namespace LiteRecorderCommon.Settings
 		{
 			var runInTray = _settings.Get<Boolean?>( Setting.EnableRunInBackground );
 			var runOnStartup = _settings.Get<Boolean>( Setting.EnableRunOnStartup );
-			var key = Registry.CurrentUser.OpenSubKey ( @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true );
+			using var key = Registry.CurrentUser.OpenSubKey ( @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true );
 
 			if ( runOnStartup )
 			{

@@ -144,7 +144,10 @@ namespace LiteRecorderCommon.SignIn
 		{
 			StartSignIn();
 
-			var result = await _signInTask.Task;
+			// A cancelled token ends the wait as a cancelled sign-in.
+			var signInTask = _signInTask;
+			using var registration = cancellationToken.Register(() => signInTask.TrySetResult(new SignInCompletedEventArgs(SignInCompletedStatus.Cancelled)));
+			var result = await signInTask.Task;
 			_log.Log($"Sign in completed : {result.Status} - {result.Message}");
 
 			if (result.Status == SignInCompletedStatus.Error || result.Status == SignInCompletedStatus.Refused)

@@ -4,7 +4,8 @@ using System.Runtime.InteropServices;
 namespace LiteRecorderCommon.Utilities
 {
     /// <summary>
-    /// The Win32 calls of the global hotkey, the suspend notification and the sleep blocker.
+    /// The Win32 calls of the global hotkey, the suspend notification, the sleep blocker and the
+    /// thumbnails' GDI bitmaps.
     /// </summary>
     internal static class NativeMethods
     {
@@ -44,5 +45,9 @@ namespace LiteRecorderCommon.Utilities
 
         [DllImport("kernel32.dll")]
         public static extern uint SetThreadExecutionState(uint esFlags);
+
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        public static extern bool DeleteObject(IntPtr hObject);
     }
 }

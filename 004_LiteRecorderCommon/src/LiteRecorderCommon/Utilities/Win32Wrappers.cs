@@ -321,6 +321,7 @@ namespace LiteRecorderCommon.Utilities
 	public class DelayedAction : IDelayedAction
 	{
 		private ITimer _delayTimer;
+		private EventHandler _pendingTick;
 
 		public DelayedAction(ITimer delayTimer)
 		{
@@ -339,7 +340,8 @@ namespace LiteRecorderCommon.Utilities
 			}
 
 			_delayTimer.Interval = delay;
-			_delayTimer.Tick += TimerTick;
+			_pendingTick = TimerTick;
+			_delayTimer.Tick += _pendingTick;
 			_delayTimer.Start();
 
 			return true;
@@ -356,9 +358,10 @@ namespace LiteRecorderCommon.Utilities
 
 		public void CancelAction()
 		{
-			// Stopping leaves the Tick handler attached, so the cancelled action runs on the next
-			// started delay too.
+			// The Tick handler is removed too, so the cancelled action does not run with the next
+			// started delay.
 			_delayTimer?.Stop();
+			if (_delayTimer != null) _delayTimer.Tick -= _pendingTick;
 		}
 	}
 

@@ -461,9 +461,9 @@ namespace LiteRecorderCommon.VideoRecorder
             _recording.SystemAudioLevelChanged += OnSystemAudioLevelChanged;
             _camPreview.InteractionCompleted += CamPreviewActivated;
 
-            // The usage flags start from the settings and are only ever set true by toggles, so
-            // they report whether the feature was used at any point.
-            _cameraUsed = _settings.RecordWebcam;
+            // The usage flags start from the HUD's first state and are only ever set true by toggles,
+            // so they report whether the feature was used at any point.
+            _cameraUsed = _hudViewModel.RecordWebcam;
             _micUsed = !_settings.MuteMicrophone;
             _pauseCount = 0;
 
@@ -682,8 +682,10 @@ namespace LiteRecorderCommon.VideoRecorder
             _logger.Log(LogCategory.Information, "RecordingState.Finish - Stop button clicked");
             StopRecording();
 
-            // to prevent race conditions where we get another tick after we call stop
-            DurationTimerTick();
+            // to prevent race conditions where we get another tick after we call stop; while paused
+            // the pause already took the last tick, and the paused span does not count
+            if (!_hudViewModel.Paused)
+                DurationTimerTick();
             _durationTimer.Stop();
         }
 
@@ -743,6 +745,8 @@ namespace LiteRecorderCommon.VideoRecorder
 
         private void ToggleWebcam()
         {
+            // Without a selected webcam the toggle is disabled, and the hotkey does nothing either.
+            if (_settings.SelectedWebcam == null) return;
             _hudViewModel.RecordWebcam = !_hudViewModel.RecordWebcam;
             _miniHudViewModel.RecordWebcam = _hudViewModel.RecordWebcam;
             _miniHudViewModel.ToggleCameraTooltip = _hudViewModel.RecordWebcam ? CommonManagedRes.RecorderUI.WebcamOff : CommonManagedRes.RecorderUI.WebcamOn;

@@ -77,7 +77,7 @@ namespace LiteRecorderCommon.VideoRecorder
             // code stops it.
             if (--_model.Count == 0)
             {
-                _source.SetResult(VideoRecorderError.None);
+                _source.TrySetResult(VideoRecorderError.None);
             }
         }
 
@@ -86,7 +86,7 @@ namespace LiteRecorderCommon.VideoRecorder
             // Cancels the recorder and returns the error, so the caller can show it instead of
             // starting.
             _recorderInterop.Cancel();
-            _source.SetResult(e.Error);
+            _source.TrySetResult(e.Error);
         }
 
     }

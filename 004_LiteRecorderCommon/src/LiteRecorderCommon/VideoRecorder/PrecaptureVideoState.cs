@@ -477,15 +477,19 @@ namespace LiteRecorderCommon.VideoRecorder
                 // preview, then the hud, then the recording window.
                 Window parent = _cameraPreview?.GetWindow() ?? _hudWindow?.GetWindow() ?? _recordingWindow?.GetWindow();
 
-                _messageBox.ShowCentered(
-                    parent,
-                    Resources.MicRemovedNotificationTitle,
-                    Resources.MicRemovedNotificationMessage,
-                    _selectionEdit.ViewModel.RecordingAreaPoints.Rect);
+                // With no microphone before, a plugged-in one removed nothing.
+                if (_hudVm.SelectedMicrophone != Resources.NoMicrophone)
+                {
+                    _messageBox.ShowCentered(
+                        parent,
+                        Resources.MicRemovedNotificationTitle,
+                        Resources.MicRemovedNotificationMessage,
+                        _selectionEdit.ViewModel.RecordingAreaPoints.Rect);
+                }
 
-                // Null when no audio devices remain; changing the value also restarts the volume
-                // listener through PropertyChanged.
-                _hudVm.SelectedMicrophone = _hudVm.Microphones.FirstOrDefault();
+                // The "no microphone" text when no audio devices remain; changing the value also
+                // restarts the volume listener through PropertyChanged.
+                _hudVm.SelectedMicrophone = _hudVm.Microphones.FirstOrDefault() ?? Resources.NoMicrophone;
             }
         }
 

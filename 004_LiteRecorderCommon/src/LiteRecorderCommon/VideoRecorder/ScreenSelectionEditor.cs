@@ -46,7 +46,7 @@ namespace LiteRecorderCommon.VideoRecorder
 
         private void DragResizeEnd(Rect selection)
         {
-            _hudWindow.Show(_vm.RecordingAreaPoints, _window?.GetWindow());
+            _hudWindow?.Show(_vm.RecordingAreaPoints, _window?.GetWindow());
             this.DragResizeFinished?.Invoke(this, EventArgs.Empty);
         }
 

@@ -50,8 +50,8 @@ namespace LiteRecorderCommon.VideoRecorder
         {
             IntPtr registrationHandle = IntPtr.Zero;
 
-            // The GCHandle keeps this object alive and gives native code a context pointer it can
-            // turn back into the provider.
+            // The GCHandle keeps this object alive until Dispose and gives native code a context
+            // pointer it can turn back into the provider.
             GCHandle handle = GCHandle.Alloc(this);
             IntPtr pointer = GCHandle.ToIntPtr(handle);
 
@@ -99,6 +99,12 @@ namespace LiteRecorderCommon.VideoRecorder
                 else
                 {
                     SystemEvents.PowerModeChanged -= this.SystemEvents_PowerModeChanged;
+                }
+
+                // Releases the handle that kept this provider alive for the native callback.
+                if (_callback.Context != IntPtr.Zero)
+                {
+                    GCHandle.FromIntPtr(_callback.Context).Free();
                 }
 
                 _disposed = true;

@@ -235,7 +235,8 @@ namespace LiteRecorderCommon.VideoRecorder
 
 		private void SaveVideoAs()
 		{
-			// A cancelled save dialog still falls through to cancel the upload and close the bar.
+			// A cancelled save dialog still falls through to cancel the upload and close the bar; a
+			// failed copy keeps the bar's failure options open.
 			if (_filePicker.SaveFileDialog(_media.SaveDialogFilter, _media.DefaultFileName, out var filepath))
 			{
 				try
@@ -247,7 +248,10 @@ namespace LiteRecorderCommon.VideoRecorder
 
 					_file.Copy(_media.FilePath, filepath);
 				}
-				catch (System.IO.IOException) {}
+				catch (Exception e) when (e is System.IO.IOException || e is UnauthorizedAccessException)
+				{
+					return;
+				}
 			}
 			
 			_uploader.CancelAsync(false);

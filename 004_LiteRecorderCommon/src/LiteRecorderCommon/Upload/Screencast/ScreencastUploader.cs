@@ -140,6 +140,10 @@ namespace LiteRecorderCommon.Upload.Screencast
                 result = outputInfo.FirstOrDefault() ?? result;
                 #endregion
             }
+            catch (OperationCanceledException)
+            {
+                result.Result = OutputResult.Canceled;
+            }
             catch (Exception)
             {
             }
