@@ -52,7 +52,8 @@ namespace LiteRecorder.Tests.ImageAnnotation
             var dispatcher = new StateDispatcher.Dispatcher(null);
             var failed = FSharpAsync.StartAsTask(dispatcher.Dispatch(FuncConvert.FromFunc<AnnotationState, AnnotationState>(s =>
                 throw new System.InvalidOperationException())), null, null);
-            Assert.Throws<System.AggregateException>(() => failed.Wait(5000));
+            Assert.True(SpinWait.SpinUntil(() => failed.IsCompleted, 5000));
+            Assert.True(failed.IsFaulted);
 
             var ran = false;
             var next = FSharpAsync.StartAsTask(dispatcher.Dispatch(FuncConvert.FromFunc<AnnotationState, AnnotationState>(s =>
@@ -60,7 +61,7 @@ namespace LiteRecorder.Tests.ImageAnnotation
                 ran = true;
                 return s;
             })), null, null);
-            Assert.True(next.Wait(5000));
+            Assert.True(SpinWait.SpinUntil(() => next.IsCompleted, 5000));
             Assert.True(ran);
             Assert.True(IsIdle(dispatcher));
         }
