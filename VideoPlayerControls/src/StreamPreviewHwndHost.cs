@@ -39,9 +39,9 @@ namespace VideoPlayerControls
             if (PreviewHwnd == IntPtr.Zero)
             {
                 _hWndParent = parentHwnd;
-                const int WS_CHILD_VISIBLE_CLIPCHILDREN = 0x40000000 | 0x10000000 | 0x02000000; // WS_CHILD | WS_VISIBLE | WS_CLIPCHILDREN
+                const int WS_CHILD_VISIBLE_CLIPCHILDREN = NativeMethods.WS_CHILD | NativeMethods.WS_VISIBLE | NativeMethods.WS_CLIPCHILDREN;
                 PreviewHwnd = NativeMethods.CreateWindowEx(
-                    0x00000080, // WS_EX_TOOLWINDOW  
+                    NativeMethods.WS_EX_TOOLWINDOW,
                     "Static",
                     "",
                     WS_CHILD_VISIBLE_CLIPCHILDREN,
@@ -50,7 +50,7 @@ namespace VideoPlayerControls
                     0,
                     0,
                     parentHwnd,
-                    (IntPtr)2,
+                    (IntPtr)NativeMethods.HOST_ID,
                     IntPtr.Zero,
                     0);
 
