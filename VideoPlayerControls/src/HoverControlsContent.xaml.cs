@@ -1,8 +1,5 @@
-using System.CodeDom.Compiler;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Markup;
-using WPFCommonViewModel.Command;
 
 namespace VideoPlayerControls
 {

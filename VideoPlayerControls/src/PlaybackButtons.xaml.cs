@@ -1,10 +1,7 @@
-using System.CodeDom.Compiler;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Markup;
 using System.Windows.Media;
 using VideoPlayerInterfaces;
-using WPFCommonViewModel.Command;
 
 namespace VideoPlayerControls
 {
