@@ -37,7 +37,7 @@ namespace VideoPlayerControls
 
         public HoverControls()
         {
-            Loaded += HoverControls_Loaded; ;
+            Loaded += HoverControls_Loaded;
             Unloaded += HoverControls_Unloaded;
         }
 
