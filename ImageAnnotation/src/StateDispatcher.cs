@@ -244,8 +244,7 @@ namespace ImageAnnotation
         {
           OperationState.Idle idleCase = (OperationState.Idle)operationState;
           AnnotationState item = idleCase.item;
-          FSharpFunc<AnnotationState, T> fn2 = fn;
-          return FSharpOption<T>.Some(fn2.Invoke(item));
+          return FSharpOption<T>.Some(fn.Invoke(item));
         }
         return null;
       }
@@ -345,18 +344,16 @@ namespace ImageAnnotation
           // one passes its result on solely through its task. The swap is atomic, so a dispatch
           // that starts on another thread after the comparison keeps its Pending.
           Interlocked.CompareExchange(ref this.@this.current, OperationState.NewIdle(newState), pending);
-          FSharpAsync<Unit> result = DefaultAsyncBuilder.Zero();
-          computation = result;
+          computation = DefaultAsyncBuilder.Zero();
         }
         else
         {
-          FSharpAsync<Unit> result2 = DefaultAsyncBuilder.Zero();
-          computation = result2;
+          computation = DefaultAsyncBuilder.Zero();
         }
         // The task is completed after current is updated. The next queued update, which is
         // awaiting this task, then starts from newState whether or not current was changed.
-        FSharpAsync<Unit> computation22 = DefaultAsyncBuilder.Delay<Unit>(new CompleteTask(this.currentTaskSource, newState));
-        FSharpFunc<Unit, FSharpAsync<Unit>> part2 = new StateDispatcher.ReturnComputation(computation22);
+        FSharpAsync<Unit> completeTask = DefaultAsyncBuilder.Delay<Unit>(new CompleteTask(this.currentTaskSource, newState));
+        FSharpFunc<Unit, FSharpAsync<Unit>> part2 = new StateDispatcher.ReturnComputation(completeTask);
         return AsyncPrimitives.MakeAsync<Unit>(new StateDispatcher.BindUnit(computation, part2));
       }
     }
@@ -496,25 +493,24 @@ namespace ImageAnnotation
         // await. This makes a dispatch started later chain onto this one rather than onto the same
         // predecessor.
         OperationState operationState = this.@this.current;
-        Task<AnnotationState> result;
+        Task<AnnotationState> previous;
         // A pending predecessor is awaited through its task, whose result is the state it
         // produced. An idle state is wrapped in an already completed task so both cases take the
         // same path.
         if (operationState is OperationState.Pending)
         {
-          result = ((OperationState.Pending)operationState).item;
+          previous = ((OperationState.Pending)operationState).item;
         }
         else
         {
           OperationState.Idle idleCase = (OperationState.Idle)operationState;
-          result = Task.FromResult<AnnotationState>(idleCase.item);
+          previous = Task.FromResult<AnnotationState>(idleCase.item);
         }
-        Task<AnnotationState> task2 = result;
         TaskCompletionSource<AnnotationState> currentTaskSource = new TaskCompletionSource<AnnotationState>();
         // From here until CompleteOperation runs, current points at this operation's task. Check
         // therefore returns None during that time.
         this.@this.current = OperationState.NewPending(currentTaskSource.Task);
-        FSharpAsync<AnnotationState> computation = FSharpAsync.AwaitTask<AnnotationState>(task2);
+        FSharpAsync<AnnotationState> computation = FSharpAsync.AwaitTask<AnnotationState>(previous);
         FSharpFunc<AnnotationState, FSharpAsync<Unit>> binder = new StateDispatcher.RunUpdate(this.@this, this.fn, currentTaskSource);
         return AsyncPrimitives.MakeAsync<Unit>(new StateDispatcher.BindPrevious(computation, binder));
       }
