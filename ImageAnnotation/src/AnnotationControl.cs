@@ -30,13 +30,13 @@ namespace ImageAnnotation
         public static readonly DependencyProperty ToolProperty = Register("Tool", typeof(ToolMode), ToolMode.Arrow,
             (c, e) => c.Update(s => With(s, tool: (ToolMode)e.NewValue)));
         public static readonly DependencyProperty DefaultAnnotationColorProperty = Register("DefaultAnnotationColor", typeof(Color), Colors.Red,
-            (c, e) => c.Update(s => { var v = (Color)e.NewValue; Selected(s, d => d.PaintColor != v, d => d.PaintColor = v); return With(s, color: v); }));
+            (c, e) => c.Update(s => { var v = (Color)e.NewValue; ApplyToSelected(s, d => d.PaintColor != v, d => d.PaintColor = v); return With(s, color: v); }));
         public static readonly DependencyProperty DefaultCalloutColorProperty = Register("DefaultCalloutColor", typeof(Color), Colors.Black,
-            (c, e) => c.Update(s => { var v = (Color)e.NewValue; Selected(s, d => d.SecondaryColor != v, d => d.SecondaryColor = v); return With(s, secondary: v); }));
+            (c, e) => c.Update(s => { var v = (Color)e.NewValue; ApplyToSelected(s, d => d.SecondaryColor != v, d => d.SecondaryColor = v); return With(s, secondary: v); }));
         public static readonly DependencyProperty DefaultCalloutFontFamilyProperty = Register("DefaultCalloutFontFamily", typeof(FontFamily), new FontFamily("Arial"),
-            (c, e) => c.Update(s => { var v = (FontFamily)e.NewValue; Selected(s, d => d is TextBlockElement, d => ((TextBlockElement)d).TextFontFamily = v); return With(s, font: v); }));
+            (c, e) => c.Update(s => { var v = (FontFamily)e.NewValue; ApplyToSelected(s, d => d is TextBlockElement, d => ((TextBlockElement)d).TextFontFamily = v); return With(s, font: v); }));
         public static readonly DependencyProperty DefaultCalloutFontSizeProperty = Register("DefaultCalloutFontSize", typeof(double), 16.0,
-            (c, e) => c.Update(s => { var v = (double)e.NewValue; Selected(s, d => d is TextBlockElement, d => ((TextBlockElement)d).TextFontSize = v); return With(s, size: v); }));
+            (c, e) => c.Update(s => { var v = (double)e.NewValue; ApplyToSelected(s, d => d is TextBlockElement, d => ((TextBlockElement)d).TextFontSize = v); return With(s, size: v); }));
         /// <summary>Visible annotations on the canvas; binds two-way so a view model can read it.</summary>
         public static readonly DependencyProperty AnnotationCountProperty = Register("AnnotationCount", typeof(int), 0, null);
         /// <summary>Executed with the ToolMode of each object the user draws.</summary>
@@ -143,7 +143,7 @@ namespace ImageAnnotation
                 s.CalloutFontSize, s.ToolMode, d == null ? null : FSharpOption<IDrawObject>.Some(d), s.Undo, s.Redo);
         }
 
-        static void Selected(AnnotationState s, Func<IDrawObject, bool> when, Action<IDrawObject> apply)
+        static void ApplyToSelected(AnnotationState s, Func<IDrawObject, bool> when, Action<IDrawObject> apply)
         {
             if (s.SelectedObject != null && when(s.SelectedObject.Value))
                 apply(s.SelectedObject.Value);
