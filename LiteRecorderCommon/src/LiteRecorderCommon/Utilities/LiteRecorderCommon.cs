@@ -164,12 +164,11 @@ namespace LiteRecorderCommon.VideoRecorder
     }
 
     /// <summary>
-    /// Prepares the recorder before countdown and recording. The name is spelled as declared, so
-    /// implementers must match it exactly.
+    /// Prepares the recorder before countdown and recording.
     /// </summary>
     public interface IInitializingState
     {
-        Task<VideoRecorderError> InitialzeAsync(RecorderSettings settings, IRecordingWindow window, IHudWindow hudWindow);
+        Task<VideoRecorderError> InitializeAsync(RecorderSettings settings, IRecordingWindow window, IHudWindow hudWindow);
     }
 
     public interface IPrecaptureChoiceState

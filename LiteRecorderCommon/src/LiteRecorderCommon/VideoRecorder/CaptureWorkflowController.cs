@@ -224,7 +224,7 @@ namespace LiteRecorderCommon.VideoRecorder
 
         private async Task<StepResult> InitializeAndCountdownAsync(RecorderSettings settings, IRecordingWindow recordingWindow, IHudWindow hudWindow)
         {
-            var initializeResult = await _initializer.InitialzeAsync(settings, recordingWindow, hudWindow);
+            var initializeResult = await _initializer.InitializeAsync(settings, recordingWindow, hudWindow);
 
             // A failed initialization closes all capture windows before showing the error, so no
             // overlay stays on screen behind the message.

@@ -216,7 +216,7 @@ namespace LiteRecorderCommon.VideoRecorder
             _camPreview = camPreview;
         }
 
-        public async Task<VideoRecorderError> InitialzeAsync(RecorderSettings settings, IRecordingWindow window, IHudWindow hudWindow)
+        public async Task<VideoRecorderError> InitializeAsync(RecorderSettings settings, IRecordingWindow window, IHudWindow hudWindow)
         {
             _recordingWindow = window;
             _source = new TaskCompletionSource<VideoRecorderError>();
