@@ -12,7 +12,7 @@ namespace LiteRecorderCommon.VideoRecorder
         {
             string title = null;
             string message = null;
-            if (VideoErrorTranslater.GetErrorStrings(error, out title, out message) && messageBox != null)
+            if (VideoErrorTranslator.GetErrorStrings(error, out title, out message) && messageBox != null)
             {
                 messageBox.ShowModal(owner, title, message);
             }

@@ -6,7 +6,7 @@ namespace LiteRecorderCommon.VideoRecorder
     /// <summary>
     /// Maps recorder error codes to user-facing message box texts.
     /// </summary>
-    internal class VideoErrorTranslater
+    internal class VideoErrorTranslator
     {
         /// <summary>
         /// Returns false only for None; every other value, including unlisted codes, yields a title
