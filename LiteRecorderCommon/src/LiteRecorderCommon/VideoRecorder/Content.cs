@@ -541,13 +541,13 @@ namespace LiteRecorderCommon.VideoRecorder
             _hudWindow.Show(_recordingViewModel.RecordingAreaPoints, _recordingWindow?.GetWindow());
         }
 
-        private void OnVolumeLevelChanged(object senderr, VolumeLevelEventArgs args)
+        private void OnVolumeLevelChanged(object sender, VolumeLevelEventArgs args)
         {
             // Level meters read zero while muted, whatever the device reports.
             _hudViewModel.VolumeLevel = _hudViewModel.MuteMicrophone ? 0 : args.VolumeLevel;
         }
 
-        private void OnSystemAudioLevelChanged(object senderr, VolumeLevelEventArgs args)
+        private void OnSystemAudioLevelChanged(object sender, VolumeLevelEventArgs args)
         {
             _hudViewModel.SystemAudioLevel = _hudViewModel.MuteSystemAudio ? 0 : args.VolumeLevel;
         }

@@ -353,15 +353,15 @@ namespace LiteRecorderCommon.VideoRecorder
             _deviceListener.Stop();
             // The listener takes the device index in the provider's list, not a name; the
             // parameter is not used and the current hud selection is looked up instead.
-            int koMicIndex = _deviceProvider
+            int micIndex = _deviceProvider
                 .GetDevices(AVDeviceType.Audio)
                 .FindIndex(d => d.Name == _hudVm.SelectedMicrophone);
 
             // A missing device (index -1, e.g. the "no microphone" text) leaves the listener
             // stopped.
-            if (koMicIndex >= 0)
+            if (micIndex >= 0)
             {
-                _deviceListener.Start(koMicIndex);
+                _deviceListener.Start(micIndex);
             }
         }
 
