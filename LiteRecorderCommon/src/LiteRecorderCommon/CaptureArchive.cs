@@ -45,8 +45,8 @@ namespace LiteRecorderCommon
 
         private string GetOrCreateArchiveDir()
         {
-            var recorderSettings = _settingsDirectoryResolver.Resolve();
-            var path = Path.Combine(recorderSettings, "UploadQueue");
+            var settingsDirectory = _settingsDirectoryResolver.Resolve();
+            var path = Path.Combine(settingsDirectory, "UploadQueue");
             if (!_directory.Exists(path))
             {
                 _directory.CreateDirectory(path);

@@ -17,14 +17,14 @@ namespace LiteRecorderCommon.VideoRecorder
         private readonly Func<IUploadingState> _createUploadingState;
         private IUploadingState _uploadState;
         private readonly IPngEncoder _encoder;
-        private readonly IFile file;
+        private readonly IFile _file;
 
         public ImagePreviewController(CreateImagePreview createImagePreview, Func<IUploadingState> uploadingState, IPngEncoder encoder, SnagitLite.Utilities.IFile file)
         {
             _createImagePreview = createImagePreview;
             _createUploadingState = uploadingState;
             _encoder = encoder;
-            this.file = file;
+            _file = file;
         }
 
         public Task<PreviewResult> ShowImagePreviewAsync(IImageCapture capture)
@@ -58,7 +58,7 @@ namespace LiteRecorderCommon.VideoRecorder
                         {
                             // Discarding removes the archived file; an IOException is swallowed so
                             // closing the preview still happens.
-                            file.Delete(capture.FilePath);
+                            _file.Delete(capture.FilePath);
                         }
                         catch (IOException)
                         {
@@ -88,7 +88,7 @@ namespace LiteRecorderCommon.VideoRecorder
             {
                 try
                 {
-                    file.Delete(capture.FilePath);
+                    _file.Delete(capture.FilePath);
                 }
                 catch (IOException)
                 {

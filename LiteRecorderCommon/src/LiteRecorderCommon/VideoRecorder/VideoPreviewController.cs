@@ -12,19 +12,19 @@ namespace LiteRecorderCommon.VideoRecorder
     public class VideoPreviewController : IVideoPreviewController
     {
         private readonly CreateVideoPreview _createVideoPreview;
-        private readonly Func<IUploadingState> _uploadState;
-        private readonly IFile file;
+        private readonly Func<IUploadingState> _createUploadingState;
+        private readonly IFile _file;
 
         public VideoPreviewController(CreateVideoPreview createVideoPreview, Func<IUploadingState> uploadingState, IFile file)
         {
             _createVideoPreview = createVideoPreview;
-            _uploadState = uploadingState;
-            this.file = file;
+            _createUploadingState = uploadingState;
+            _file = file;
         }
 
         public Task<PreviewResult> ShowVideoPreviewAsync(string filePath)
         {
-            var capture = new VideoCapture(filePath, file);
+            var capture = new VideoCapture(filePath, _file);
             return ShowVideoPreviewAsync(capture, RecordingPreviewOptions.Empty);
         }
 
@@ -35,7 +35,7 @@ namespace LiteRecorderCommon.VideoRecorder
         {
             IRecordingPreviewState previewState = _createVideoPreview.Invoke();
             // Made with the preview, so both talk to the uploader of the same upload mode.
-            IUploadingState uploadState = _uploadState();
+            IUploadingState uploadState = _createUploadingState();
             var previewResult = await previewState.ShowPreviewAsync(video, options);
 
             // Anything other than Upload is returned unchanged; the file is left in place for the
@@ -63,7 +63,7 @@ namespace LiteRecorderCommon.VideoRecorder
             {
                 // The local video is removed only after an upload that succeeded; a failed delete
                 // is ignored.
-                file.Delete(video.FilePath);
+                _file.Delete(video.FilePath);
             }
             catch (IOException)
             {
