@@ -8,29 +8,6 @@ using System.Security;
 using System.Windows.Controls;
 using System.Net.Http;
 using System.Windows.Media.Animation;
-using System.Windows.Interop;
-
-namespace LiteRecorderCommon.Utilities
-{
-    /// <summary>
-    /// Paired calls: each PreventSleep is expected to be matched by an AllowSleep once capture work
-    /// ends.
-    /// </summary>
-    public interface ISleepBlocker
-    {
-        void PreventSleep();
-        void AllowSleep();
-    }
-
-    /// <summary>
-    /// Wraps the system display-change notification behind an interface, so code that reacts to
-    /// resolution or monitor changes can be tested without real hardware events.
-    /// </summary>
-    public interface ISystemEvents
-    {
-        event EventHandler DisplaySettingsChanged;
-    }
-}
 
 namespace LiteRecorderCommon.VideoRecorder
 {
