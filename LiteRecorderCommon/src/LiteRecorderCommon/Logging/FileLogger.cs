@@ -14,7 +14,7 @@ namespace LiteRecorderCommon.Logging
     {
         public string TempLogPath => Environment.GetFolderPath(
                                         Environment.SpecialFolder.LocalApplicationData)
-                                            .ToString() + "\\ObsaDex\\Logs\\capture.log";
+                                            + "\\ObsaDex\\Logs\\capture.log";
 
         private readonly List<string> _pendingLines = new List<string>();
         private ISettings _settings;

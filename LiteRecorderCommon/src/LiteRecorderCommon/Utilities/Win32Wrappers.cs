@@ -201,7 +201,7 @@ namespace LiteRecorderCommon.Utilities
 		public bool IsSupportedOS()
 		{
 			// Only Windows NT platforms with major version 10 or higher are supported.
-			return !(_environment.OSVersion.Platform != PlatformID.Win32NT || _environment.OSVersion.Version.Major < 10);
+			return _environment.OSVersion.Platform == PlatformID.Win32NT && _environment.OSVersion.Version.Major >= 10;
 		}
 	}
 
