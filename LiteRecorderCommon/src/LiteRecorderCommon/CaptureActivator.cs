@@ -108,9 +108,8 @@ namespace LiteRecorderCommon
         public bool SetHotkey(Tuple<System.Windows.Input.Key, System.Windows.Input.ModifierKeys> gesture)
         {
             var newHotkey = new HotKey(gesture.Item1, gesture.Item2, async () => await StartCaptureAsync());
-            var register = _hotkeys.RegisterHotkey(newHotkey);
 
-            if (register)
+            if (_hotkeys.RegisterHotkey(newHotkey))
             {
                 _hotkeys.UnregisterHotkey(_captureHotkey);
                 _captureHotkey = newHotkey;

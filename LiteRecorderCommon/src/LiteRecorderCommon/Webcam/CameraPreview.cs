@@ -92,8 +92,7 @@ namespace LiteRecorderCommon.Webcam
 
                 // Returns whether the preview started; the window is already shown even when it
                 // did not.
-                var started = _previewInterop.StartWebcam(new CameraPreviewHandle() { DeviceId = settings.SelectedWebcamId, Handle = _window.Handle}, (int)size.Width, (int)size.Height);
-                return started;
+                return _previewInterop.StartWebcam(new CameraPreviewHandle() { DeviceId = settings.SelectedWebcamId, Handle = _window.Handle}, (int)size.Width, (int)size.Height);
             }
 
         }
