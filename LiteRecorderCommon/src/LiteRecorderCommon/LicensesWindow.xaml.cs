@@ -19,7 +19,7 @@ namespace LiteRecorderCommon
             {
                 using (var fileStream = new FileStream(_licenseFilePath, FileMode.Open, FileAccess.Read))
                 {
-                    EULABox.Selection.Load(fileStream, DataFormats.Text);
+                    LicensesBox.Selection.Load(fileStream, DataFormats.Text);
                 }
             }
         }
