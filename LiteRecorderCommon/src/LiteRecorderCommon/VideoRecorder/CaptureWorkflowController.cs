@@ -291,9 +291,9 @@ namespace LiteRecorderCommon.VideoRecorder
             // stable path.
             var video = _captureArchive.MoveVideoToArchive(recordingResult.FilePath);
             var options = GetPreviewOptions(recordingResult, settings.RecordingArea.Height, settings.RecordingArea.Width);
-            var uploadResult = await _previewRecording.ShowVideoPreviewAsync(video, options);
+            var previewResult = await _previewRecording.ShowVideoPreviewAsync(video, options);
 
-            switch (uploadResult)
+            switch (previewResult)
             {
                 case PreviewResult.DeferUpload:
                     return StepResult.UploadDeferred;
