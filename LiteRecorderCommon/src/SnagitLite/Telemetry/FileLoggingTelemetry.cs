@@ -18,8 +18,8 @@ namespace SnagitLite.Telemetry
         /// With no entry assembly this falls back to "/", whose directory name is null, so the log
         /// becomes a relative "telemetrylog.txt".
         /// </summary>
-        private static readonly string _logFilePath = Path.GetDirectoryName(Assembly.GetEntryAssembly()?.Location ?? "/");
-        private static readonly string _logFile = Path.Combine(_logFilePath ?? string.Empty, "telemetrylog.txt");
+        private static readonly string _logDirectory = Path.GetDirectoryName(Assembly.GetEntryAssembly()?.Location ?? "/");
+        private static readonly string _logFile = Path.Combine(_logDirectory ?? string.Empty, "telemetrylog.txt");
 
         public FileLoggingTelemetry(ISettings settings, IFile file)
         {
