@@ -160,8 +160,7 @@ namespace SnagitLite
             string appName = Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly()?.Location);
             // A new Guid gives each failure its own file. Only the message is written.
             string file = Path.Combine(Path.GetTempPath(), $"{appName}-Updater-{Guid.NewGuid()}.log");
-            FileWrapper fileWrapper = new FileWrapper();
-            fileWrapper.AppendAllText(file, ex.Message);
+            new FileWrapper().AppendAllText(file, ex.Message);
         }
     }
 }

@@ -26,9 +26,7 @@ namespace SnagitLite.Utilities
         /// </summary>
         private bool CheckAvailability()
         {
-            var mfAvailablityChecker = new MFAvailabilityChecker();
-
-            return mfAvailablityChecker.IsAvailable();
+            return new MFAvailabilityChecker().IsAvailable();
         }
     }
 }
