@@ -14,7 +14,7 @@ namespace LiteRecorderCommon
     public class SingleInstance : ISingleInstance, ISecondInstanceListener, IDisposable
     {
         public event EventHandler<SecondInstanceLaunchedEventArgs> SecondInstanceLaunched;
-        public event EventHandler<AuthCodeRecievedEventArgs> AuthCodeRecieved;
+        public event EventHandler<AuthCodeReceivedEventArgs> AuthCodeReceived;
 
         /// <summary>
         /// Fixed pipe address shared by all launches; whichever opens it first becomes the first
@@ -84,8 +84,8 @@ namespace LiteRecorderCommon
             if (!string.IsNullOrEmpty(startupParams.AuthCode))
             {
                 // Leading and trailing '#' are trimmed from the auth code before it is passed on.
-                var eventArgs = new AuthCodeRecievedEventArgs(startupParams.AuthCode.Trim('#'));
-                System.Windows.Application.Current?.Dispatcher.Invoke(() => AuthCodeRecieved?.Invoke(this, eventArgs));
+                var eventArgs = new AuthCodeReceivedEventArgs(startupParams.AuthCode.Trim('#'));
+                System.Windows.Application.Current?.Dispatcher.Invoke(() => AuthCodeReceived?.Invoke(this, eventArgs));
                 return true;
             }
 

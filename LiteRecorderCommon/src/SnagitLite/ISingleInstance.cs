@@ -12,6 +12,6 @@ namespace SnagitLite
         bool ForwardParamsToRunningInstance();
 
         event EventHandler<SecondInstanceLaunchedEventArgs> SecondInstanceLaunched;
-        event EventHandler<AuthCodeRecievedEventArgs> AuthCodeRecieved;
+        event EventHandler<AuthCodeReceivedEventArgs> AuthCodeReceived;
     }
 }

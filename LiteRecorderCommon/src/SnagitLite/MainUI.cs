@@ -60,7 +60,7 @@ namespace SnagitLite
         private readonly IFile _file;
         private readonly IThumbnailGenerator _thumbs;
 
-        private bool _initalized;
+        private bool _initialized;
 
         public MainUI(
             ICaptureActivator capture,
@@ -292,12 +292,12 @@ namespace SnagitLite
         /// </summary>
         public void Initialize()
         {
-            if (_initalized)
+            if (_initialized)
             {
                 return;
             }
 
-            _initalized = true;
+            _initialized = true;
 
             _notifyIcon.ShowMainUIClick += (sender, args) => Show();
             _notifyIcon.StartCaptureClick += (sender, args) => _viewModel.StartCaptureCommand.Execute(null);

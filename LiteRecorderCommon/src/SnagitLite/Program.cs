@@ -56,7 +56,7 @@ namespace SnagitLite
             using (var container = new UnityContainer())
             using (var registrar = new CommonDependencyRegistrar())
             {
-                registrar.RegisterCommonDepedencies(container);
+                registrar.RegisterCommonDependencies(container);
                 RegisterConfig(container);
                 container.RegisterType<IUIFactory, UIFactory>(new ContainerControlledLifetimeManager());
                 container.RegisterType<IRedirectUrls, RedirectUrls>();

@@ -15,9 +15,9 @@ namespace SnagitLite
         public bool Handled { get; set; }
     }
 
-    public class AuthCodeRecievedEventArgs : EventArgs
+    public class AuthCodeReceivedEventArgs : EventArgs
     {
-        public AuthCodeRecievedEventArgs(string authCode)
+        public AuthCodeReceivedEventArgs(string authCode)
         {
             AuthCode = authCode;
         }

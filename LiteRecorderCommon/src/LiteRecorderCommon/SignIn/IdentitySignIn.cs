@@ -41,11 +41,11 @@ namespace LiteRecorderCommon.SignIn
 			_cacheDir = settingsDirectory.Resolve();
 			_createAccountController = createAccountController;
 			_accountListener.SignInCompleted += OnSignInCompleted;
-			singleInstance.AuthCodeRecieved += OnAuthCodeRecieved;
+			singleInstance.AuthCodeReceived += OnAuthCodeReceived;
 			app.AppClosing += OnAppClosing;
 		}
 
-		private async void OnAuthCodeRecieved(object sender, AuthCodeRecievedEventArgs e)
+		private async void OnAuthCodeReceived(object sender, AuthCodeReceivedEventArgs e)
 		{
 			_log.Log("OnAuthCodeRecieved");
 			await _accountController.Value.CompleteAuthenticationAsync(e.AuthCode);

@@ -40,7 +40,7 @@ namespace SnagitLite.Installer
                 onAppUpdate: version => PointAtThisVersion(),
                 onAppUninstall: version =>
                 {
-                    _shell.DeleteDesctopShortcut();
+                    _shell.DeleteDesktopShortcut();
                     _shell.DeleteStartMenuShortcut();
                     _uriProtocol.Unhook();
                     _shell.DeleteCrashReports();
@@ -49,7 +49,7 @@ namespace SnagitLite.Installer
 
         private void PointAtThisVersion()
         {
-            _shell.CreateDesctopShortcut();
+            _shell.CreateDesktopShortcut();
             _shell.CreateStartMenuShortcut();
             _uriProtocol.HookUp();
             _startupSettings.CommitRunOnStartupSettings();

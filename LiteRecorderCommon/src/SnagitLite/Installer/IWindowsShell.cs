@@ -6,10 +6,10 @@ namespace SnagitLite.Installer
     /// </summary>
     public interface IWindowsShell
     {
-        void CreateDesctopShortcut();
+        void CreateDesktopShortcut();
         void CreateStartMenuShortcut();
         void DeleteStartMenuShortcut();
-        void DeleteDesctopShortcut();
+        void DeleteDesktopShortcut();
         void DeleteCrashReports();
     } 
 }

@@ -18,7 +18,7 @@ namespace SnagitLite.Utilities
         /// <summary>
         /// Wires the shared Unity container into the common and interop dependency setups.
         /// </summary>
-        public void RegisterCommonDepedencies(UnityContainer container)
+        public void RegisterCommonDependencies(UnityContainer container)
         {
             Dependency.DependencyContainer = new UnityDependencyContainerAdapter(container);
 
